@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds four sprite renderers for a floor number display.
+/// </summary>
+public class FloorNum : MonoBehaviour {
+
+	public SpriteRenderer a1;
+	public SpriteRenderer a2;
+	public SpriteRenderer a3;
+	public SpriteRenderer a4;
+
+}

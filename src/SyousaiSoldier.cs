@@ -1,0 +1,34 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Detail panel fields that mirror a soldier row's level-up buttons and stat texts.
+/// </summary>
+public class SyousaiSoldier : MonoBehaviour {
+	public ButtonScriptUpDownClick buttonCLVUP;
+	public ButtonScriptUpDownClick buttonCLVUP10;
+	public ButtonScriptUpDownClick buttonCLVUP100;
+	public ButtonScriptUpDownClick buttonCSyousai;
+	public Button buttonLVUP;
+	public Button buttonLVUP10;
+	public Button buttonLVUP100;
+	public Button buttonSyousai;
+	public Image contentListGauge;
+	public Image imageIcon;
+	public Image bikkuriIcon;
+	public Text textLVUP10;
+	public Text textLVUP100;
+	public Text textName;
+	public Text textLV;
+	public Text textHP;
+	public Text textATK;
+	public Text textSPEED;
+	public Text textAddTime;
+	public Text textCost;
+	public Text textLvUpTitle;
+
+	public Text textPHP;
+	public Text textPATK;
+	public Text textPSPEED;
+	public Text textPAddTime;
+}
