@@ -76,6 +76,7 @@ public class MainGame : MonoBehaviour
 
 		//放置ボーナスの起動
 		kidouBounus_skillTimeCheck ();
+		FindObjectOfType<SarberInfo> ().startFunc (L.getContry (), mainParaMana.getID (), 153);
 
 		// Restarts the 5 second save lockout from the moment the systems have started.
 		savealltime = 5;

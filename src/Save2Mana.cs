@@ -92,7 +92,7 @@ public class Save2Mana : MonoBehaviour {
 		}
 	}
 
-	public void bfo25StartFunc(bool crystalCheng){
+	public void bfo25StartFunc(bool crystalCheng = false){
 		bfo25Start = true;
 		if (crystalCheng == true) {
 			// A crystal change saves after half a second instead of ten.

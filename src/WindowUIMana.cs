@@ -498,7 +498,7 @@ public class WindowUIMana : MonoBehaviour {
     //////////////////////////
     //ネットがおかしかったらウィンドウ表示
     ///////////////////////////
-    public bool notNetWarning(bool offNet, bool syousaiNet) {
+    public bool notNetWarning(bool offNet = false, bool syousaiNet = false) {
         if (syousaiNet) {
             print("notNetWarning_syousaiを使え"); 
         }

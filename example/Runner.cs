@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// The Unity player's loop for the scene: runs frames at a fixed step and carries out typed commands
+/// (wait, tap, down, move, up, press, buttons, show, pause, resume, quit).
+/// </summary>
+public class Runner
+{
+    public const float Step = 1f / 30f;
+    public readonly Scene scene;
+    public bool quit;
+
+    public Runner(Scene scene)
+    {
+        this.scene = scene;
+    }
+
+    /// <summary>
+    /// Builds the scene on a fresh engine and loads it, as the player starts the game; settings (Engine.*) go in
+    /// <paramref name="settings"/>, after the reset.
+    /// </summary>
+    public static Runner Start(Action settings = null)
+    {
+        Engine.Reset();
+        if (settings != null) settings();
+        var runner = new Runner(Scene.Build());
+        Engine.SceneLoaded();
+        return runner;
+    }
+
+    public void Frames(float seconds)
+    {
+        int n = Math.Max(1, (int)Math.Round(seconds / Step));
+        for (int i = 0; i < n && !Engine.QuitRequested; i++) Engine.Frame(Step);
+    }
+
+    /// <summary>Carries out one command line and returns what it prints.</summary>
+    public string Run(string line)
+    {
+        string[] a = line.Trim().Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0 || a[0].StartsWith("#")) return string.Empty;
+        string arg = a.Length > 1 ? a[1].Trim() : string.Empty;
+        switch (a[0]) {
+        case "wait": Frames(Num(arg, 0)); return string.Empty;
+        case "tap": Engine.MouseDown(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); Engine.MouseUp(); Engine.Frame(Step); return string.Empty;
+        case "down": Engine.MouseDown(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); return string.Empty;
+        case "move": Engine.MouseMove(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); return string.Empty;
+        case "up": Engine.MouseUp(); Engine.Frame(Step); return string.Empty;
+        case "press": return Press(arg);
+        case "buttons": return string.Join("\n", Pressable().Select(Path));
+        case "show": return Show();
+        case "pause": Engine.ApplicationFocus(false); Engine.ApplicationPause(true); return string.Empty;
+        case "resume": Engine.ApplicationPause(false); Engine.ApplicationFocus(true); Engine.Frame(Step); return string.Empty;
+        case "quit": Quit(); return string.Empty;
+        }
+        return "unknown command: " + a[0] + " (wait S, tap X Y, down X Y, move X Y, up, press NAME, buttons, show, pause, resume, quit)";
+    }
+
+    public void Quit()
+    {
+        if (quit) return;
+        quit = true;
+        Engine.ApplicationQuit();
+    }
+
+    static float Num(string arg, int i)
+    {
+        var p = arg.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        return i < p.Length ? float.Parse(p[i], CultureInfo.InvariantCulture) : 0f;
+    }
+
+    /// <summary>Active objects that take a press: an interactable Button or a ButtonScript* relay.</summary>
+    public List<GameObject> Pressable()
+    {
+        var list = new List<GameObject>();
+        foreach (var c in scene.All()) {
+            if (!(c is Transform) || !c.gameObject.activeInHierarchy) continue;
+            var go = c.gameObject;
+            var b = go.GetComponent<Button>();
+            if ((b != null && b.interactable && b.enabled) || go.GetComponent<ButtonScriptUpDownClick>() != null
+                || go.GetComponent<ButtonScript>() != null || go.GetComponent<ButtonScriptUpDownExit>() != null) {
+                list.Add(go);
+            }
+        }
+        return list;
+    }
+
+    /// <summary>The object's path from its root; a name that its siblings share gets #n (0-based).</summary>
+    public static string Path(GameObject go)
+    {
+        var parts = new List<string>();
+        for (var t = go.transform; t != null; t = t.parent) {
+            string n = t.name;
+            if (t.parent != null) {
+                int same = 0, index = 0;
+                for (int i = 0; i < t.parent.childCount; i++) {
+                    var s = t.parent.GetChild(i);
+                    if (s.name != n) continue;
+                    if (s == t) index = same;
+                    same++;
+                }
+                if (same > 1) n += "#" + index;
+            }
+            parts.Insert(0, n);
+        }
+        return string.Join("/", parts);
+    }
+
+    string Press(string name)
+    {
+        var all = Pressable();
+        var go = all.FirstOrDefault(g => Path(g) == name) ?? all.FirstOrDefault(g => Path(g).EndsWith("/" + name));
+        if (go == null) return "no button to press: " + name;
+        Engine.SendPointer(go, PointerEvent.Down);
+        Engine.SendPointer(go, PointerEvent.Up);
+        Engine.SendPointer(go, PointerEvent.Click);
+        Engine.Frame(Step);
+        return "pressed " + Path(go);
+    }
+
+    string Show()
+    {
+        var sb = new StringBuilder();
+        foreach (var c in scene.All()) {
+            if (c is Text t && t.gameObject.activeInHierarchy && t.enabled && !string.IsNullOrEmpty(t.text)) {
+                sb.Append(Path(t.gameObject)).Append(": ").Append(t.text.Replace("\n", " | ")).Append('\n');
+            }
+        }
+        var p = scene.camera.transform.position;
+        sb.Append("camera: ").Append(p.x.ToString("0.#", CultureInfo.InvariantCulture)).Append(' ').Append(p.y.ToString("0.#", CultureInfo.InvariantCulture));
+        return sb.ToString();
+    }
+}
