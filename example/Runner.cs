@@ -49,10 +49,10 @@ public class Runner
         string arg = a.Length > 1 ? a[1].Trim() : string.Empty;
         switch (a[0]) {
         case "wait": Frames(Num(arg, 0)); return string.Empty;
-        case "tap": Engine.MouseDown(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); Engine.MouseUp(); Engine.Frame(Step); return string.Empty;
-        case "down": Engine.MouseDown(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); return string.Empty;
+        case "tap": Run("down " + arg); return Run("up");
+        case "down": Hover(PointerEvent.Enter); Engine.MouseDown(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); return string.Empty;
         case "move": Engine.MouseMove(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); return string.Empty;
-        case "up": Engine.MouseUp(); Engine.Frame(Step); return string.Empty;
+        case "up": Engine.MouseUp(); Engine.Frame(Step); Hover(PointerEvent.Exit); return string.Empty;
         case "press": return Press(arg);
         case "buttons": return string.Join("\n", Pressable().Select(Path));
         case "show": return Show();
@@ -68,6 +68,17 @@ public class Runner
         if (quit) return;
         quit = true;
         Engine.ApplicationQuit();
+    }
+
+    /// <summary>
+    /// The pointer over the lists: their ButtonScriptEnter hears it enter while the mouse is down (UIScroll then
+    /// scrolls only when the point is in the list area).
+    /// </summary>
+    void Hover(PointerEvent e)
+    {
+        foreach (var c in scene.All()) {
+            if (c is ButtonScriptEnter && c.gameObject.activeInHierarchy) Engine.SendPointer(c.gameObject, e);
+        }
     }
 
     static float Num(string arg, int i)

@@ -67,7 +67,7 @@ public class KuesutoMana : MonoBehaviour {
 	/// <summary>
 	/// リセットの時（霧アニメの最初、まだ前の世界の bestFloor の時）に呼ばれる。
 	/// 前の世界で kuestHasseiFloor 階以上に登っていたらクエストが発生する。クエスト中のリセットはそのクエストを終わりにする（報酬なし）。
-	/// 目標は前の世界の最上階の4割（5階単位、最低10階）。
+	/// 目標は前の世界の最上階の4割（5階単位、最低5階）。
 	/// </summary>
 	public bool kuesutoStartHantei () {
 		int maeBestFloor = mainC.myMana.bestFloor;
@@ -81,8 +81,8 @@ public class KuesutoMana : MonoBehaviour {
 
 		int floor = maeBestFloor * 2 / 5;
 		floor -= floor % 5;
-		if (floor < 10) {
-			floor = 10;
+		if (floor < 5) {
+			floor = 5;
 		}
 		kuestFloor = floor;
 		kuestTime = kuestTimeMin * 60;
@@ -94,9 +94,9 @@ public class KuesutoMana : MonoBehaviour {
 		return true;
 	}
 
-	/// <summary> 報酬クリスタル 1 + 目標/40 （最大10） </summary>
+	/// <summary> 報酬クリスタル 1 + 目標/20 （最大10） </summary>
 	static int getHousyuCrystal (int floor) {
-		int c = 1 + floor / 40;
+		int c = 1 + floor / 20;
 		if (c > 10) {
 			c = 10;
 		}

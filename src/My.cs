@@ -15,7 +15,7 @@ public class My : MonoBehaviour
     [HideInInspector] public int currentFloorNum;
     [HideInInspector] public bool on, dead, kaidan;
 
-    /// <summary> 歩く速さ: dataMyPrame.speed は 1 秒に歩くユニット数。0 のときはこれ </summary>
+    /// <summary> 歩く速さ: dataMyPrame.speed 1 で 1 秒に歩くユニット数（speed は倍率） </summary>
     const float speedKihon = 40f;
     /// <summary> 攻撃の間隔（秒） </summary>
     const float atkKankaku = 0.9f;
@@ -33,6 +33,7 @@ public class My : MonoBehaviour
     Sprite[] gra;
 
     bool dowahu, mazin;
+    float dbgT;
     bool colliderOnFlag = true;
     float speed;
     float dopingBai = 1f;
@@ -85,7 +86,7 @@ public class My : MonoBehaviour
 
         hp = para != null ? para.hp : 1;
         atk = para != null ? para.atk : 1;
-        speed = (para != null && para.speed > 0) ? para.speed : speedKihon;
+        speed = (para != null && para.speed > 0) ? para.speed : 1f;
 
         double baiB = myMana != null ? myMana.item7BaersakaNouryoku : 1;
         if (dowahu)
@@ -217,6 +218,7 @@ public class My : MonoBehaviour
         if (mainC != null && (!mainC.gameStartOn || mainC.pouse)) return;
 
         float dt = Time.deltaTime;
+        dbgT += dt; if (dbgT > 2f) { dbgT = 0; Debug.Log("DBG my " + myID + " f" + currentFloorNum + " pos " + transform.position.x + "," + transform.position.y + " hp " + hp + " atk " + atk + " spd " + speed + " col " + colliderOnFlag + " kaidan " + kaidan); }
         float spd = speed * dopingBai;
 
         if (kaidan)
@@ -246,7 +248,7 @@ public class My : MonoBehaviour
         atkTime = 0;
 
         //歩く
-        pos.x += muki * spd * dt;
+        pos.x += muki * spd * speedKihon * dt;
         if (pos.x * muki >= hasi)
         {
             pos.x = hasi * muki;

@@ -26,7 +26,7 @@ public class ParameMane : MonoBehaviour {
 	/// <summary> MyManager に渡している兵士の能力（MyManager は同じ配列を持ち続ける） </summary>
 	dataMyPrame[] lvMyParame;
 
-	/// <summary> 勇者の同時召喚数：LV5までは1LVごとに1人、その後は4LVごとに1人 </summary>
+	/// <summary> 勇者の同時召喚数の上限（アイテム33とスキルの分は別） </summary>
 	const int heroOkTimesMax = 60;
 
 	/// <summary> 一度に上げられるレベルの上限（コストの計算が大きくなりすぎないように） </summary>
@@ -132,7 +132,9 @@ public class ParameMane : MonoBehaviour {
 		return d;
 	}
 
-	/// <summary> 勇者の同時召喚数（アイテム33とスキルの分は MyManager が足す） </summary>
+	/// <summary>
+	/// 勇者の同時召喚数：LV5までは1LVごとに1人、その後は4LVごとに1人（アイテム33とスキルの分は MyManager が足す）
+	/// </summary>
 	int getHeroOkTimes(int lv){
 		int t = (lv <= 5) ? lv : 5 + (lv - 5) / 4;
 		if (t > heroOkTimesMax) t = heroOkTimesMax;
@@ -284,10 +286,20 @@ public class ParameMane : MonoBehaviour {
 
 	/// <summary>
 	/// アイテムのレベルが変わった時（KakeraParameMane.allItemUpdate）、能力を計算し直して送る。
+	/// MyManager.setParame は LV1 の種類の出現タイマーをやり直すので、LV1 で出現間隔が変わらない種類は
+	/// 送らずに同じ配列の中身だけ入れ替える（MyManager は同じ配列を持っている）。
 	/// </summary>
 	public void updateItem(){
 		updateItemPara();
-		allPush();
+		heroPush();
+		for (int i = 0, l = getMySyuTimes(); i < l; i++) {
+			dataMyPrame d = getMyLvUpStat(i);
+			if (d.lv == 1 && lvMyParame[i] != null && lvMyParame[i].addTime == d.addTime) {
+				lvMyParame[i] = d;
+			} else {
+				myPush(i);
+			}
+		}
 	}
 
 	#endregion
@@ -323,9 +335,11 @@ public class ParameMane : MonoBehaviour {
 
 	#region 保存・リセット
 
+	/// <summary> レベルと、使った後のコインを保存する（コインだけ戻らないように） </summary>
 	void save(){
 		ES2Load.Save(lvHero, "lvHero");
 		ES2Load.Save(lvMy, "lvMy");
+		mainParaMana.saveCoin();
 	}
 
 	/// <summary>

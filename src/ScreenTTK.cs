@@ -5,10 +5,8 @@ using UnityEngine;
 /// UIは高さ1280に合わせて拡大縮小されるので、縦長の画面ほど余白は小さく、横長ほど大きい。
 /// </summary>
 public class ScreenTTK : MonoBehaviour {
-	/// <summary> UIの基準の幅 </summary>
-	public float uiW = 720f;
-	/// <summary> UIの基準の高さ </summary>
-	public float uiH = 1280f;
+	/// <summary> UIの基準の幅と高さ </summary>
+	const float uiW = 720f, uiH = 1280f;
 
 	public float marginW;
 

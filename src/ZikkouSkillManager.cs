@@ -164,7 +164,12 @@ public class ZikkouSkillManager : MonoBehaviour {
 			}
 			t = -skillKatudouTime [i];
 			skillKatudouTime [i] = 0;
-			skillEffectOff (i);
+			if (i == 3) {
+				// ちび勇者はMyManagerが60秒で自分で止める（ショップの妖精召喚で延びた分は止めない）
+				skillOn [i] = false;
+			} else {
+				skillEffectOff (i);
+			}
 			if (skillKaihukuTime [i] < 0) {
 				//発動中に回復された
 				skillKaihukuTime [i] = 0;
