@@ -87,13 +87,18 @@ public class Runner
         return i < p.Length ? float.Parse(p[i], CultureInfo.InvariantCulture) : 0f;
     }
 
-    /// <summary>Active objects that take a press: an interactable Button or a ButtonScript* relay.</summary>
+    /// <summary>
+    /// Active objects that take a press: an interactable Button or a ButtonScript* relay, not under an open
+    /// backdrop (the windows' wallBack and the options' optionBack cover what is drawn before them).
+    /// </summary>
     public List<GameObject> Pressable()
     {
         var list = new List<GameObject>();
+        var wui = scene.Get<WindowUIMana>();
         foreach (var c in scene.All()) {
             if (!(c is Transform) || !c.gameObject.activeInHierarchy) continue;
             var go = c.gameObject;
+            if (go == wui.wallBackObj || go == wui.optionBack) list.Clear();
             var b = go.GetComponent<Button>();
             if ((b != null && b.interactable && b.enabled) || go.GetComponent<ButtonScriptUpDownClick>() != null
                 || go.GetComponent<ButtonScript>() != null || go.GetComponent<ButtonScriptUpDownExit>() != null) {

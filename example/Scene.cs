@@ -349,7 +349,6 @@ public class Scene
         wui.massageWindowC = wui.massageWindow.GetComponent<MassageWindow>();
         ButtonTo("Yes", wui.massageWindow.transform, wui, "messegeWindowClose");
         wui.autoHuinOpWindowC = Ui("autoHuinOpWindow", wt, typeof(AutoHuinOpWindow)).GetComponent<AutoHuinOpWindow>();
-        ButtonTo("Close", wui.autoHuinOpWindowC.transform, wui, "autoHuinOptionClose");
         var kuestWindow = Ui("kuestWindow", wt, typeof(KuestWindow)).GetComponent<KuestWindow>();
         kuestWindow.getIco = new Image[2];
         kuestWindow.getNum = new Text[2];
@@ -369,6 +368,8 @@ public class Scene
         ads.nendAi1_appbank = Make("nendAi1_appbank", ads.transform, typeof(NendAdIcon));
         ads.nendAi2_nend = Make("nendAi2_nend", ads.transform, typeof(NendAdIcon));
         foreach (var g in new[] { ads.appbankaner, ads.nendBaner, ads.nendAi1_appbank, ads.nendAi2_nend }) g.SetActive(false);
+        // The device-type plug-in answers once the player runs: a phone ("tb" would be a tablet).
+        Engine.RunNextFrame(() => ads.setTablet("ph"));
         var native = Make("NativeAdMana", ct, typeof(NativeAdMana)).GetComponent<NativeAdMana>();
         native.nendAdNativeObj_nend = Make("nendAdNative_nend", native.transform, typeof(NendAdNative));
         native.nendAdNativeObj_appbank = Make("nendAdNative_appbank", native.transform, typeof(NendAdNative));
@@ -380,6 +381,9 @@ public class Scene
             n.AdShown.AddListener(native.adshown);
         }
         native.objMatome = Ui("ADS_NENDObjMatome", ct, typeof(ADS_NENDObjMatome)).GetComponent<ADS_NENDObjMatome>();
+
+        // The windows are drawn over the rest of the UI.
+        windows.transform.SetAsLastSibling();
 
         // Every other field, as the inspector holds it.
         foreach (var c in All()) {

@@ -24,12 +24,6 @@ public class AutoHuinOpWindow : MonoBehaviour
 
     bool buttonSetOk;
 
-    void Awake()
-    {
-        if (windowUIMana != null) windowUIMana.autoHuinOpWindowC = this;
-        buttonSet();
-    }
-
     void buttonSet()
     {
         if (buttonSetOk) return;

@@ -165,7 +165,7 @@ public class EnemyFloorManager : MonoBehaviour
     }
 
     /// <summary> ボスの階（アイテムを落とす階）: 末尾が 9 </summary>
-    public static bool isBossFloor(int floor)
+    static bool isBossFloor(int floor)
     {
         return floor % 10 == 9;
     }
@@ -402,10 +402,7 @@ public class EnemyFloorManager : MonoBehaviour
     {
         if (!started) return;
         int top = activeFloorMax - 1;
-        int low = top - huukatuHani;
-        if (low < activeFloorMin) low = activeFloorMin;
-        if (low < 0) low = 0;
-        for (int f = top; f >= low; f--)
+        for (int f = top; f >= 0; f--)
         {
             List<Enemy> list = floorEnemy[f];
             if (list == null || list.Count == 0) continue;

@@ -33,7 +33,6 @@ public class My : MonoBehaviour
     Sprite[] gra;
 
     bool dowahu, mazin;
-    float dbgT;
     bool colliderOnFlag = true;
     float speed;
     float dopingBai = 1f;
@@ -123,7 +122,7 @@ public class My : MonoBehaviour
         {
             if (myID >= 0)
             {
-                gra = heroGraMane.getSoldier(myID);
+                if (myID < heroGraMane.parameManeC.dataMy.param.Count) gra = heroGraMane.getSoldier(myID);
             }
             else if (myID == -2)
             {
@@ -218,7 +217,6 @@ public class My : MonoBehaviour
         if (mainC != null && (!mainC.gameStartOn || mainC.pouse)) return;
 
         float dt = Time.deltaTime;
-        dbgT += dt; if (dbgT > 2f) { dbgT = 0; Debug.Log("DBG my " + myID + " f" + currentFloorNum + " pos " + transform.position.x + "," + transform.position.y + " hp " + hp + " atk " + atk + " spd " + speed + " col " + colliderOnFlag + " kaidan " + kaidan); }
         float spd = speed * dopingBai;
 
         if (kaidan)

@@ -1,52 +1,5 @@
-using System;
-using UnityEngine;
-
 /// <summary>
-/// Android版のストア課金（ファイアソードのセット購入）。ストアへの問い合わせはAppStoreを通す。
-/// 支払い済みならShopParameMane.buyCrystal_Successで付与し、buyCrystal_CheckEndで獲得ウィンドウを出す。
+/// Android版のストア課金。処理はStoreFuncと同じ
 /// </summary>
-public class StoreAndroidFunc {
-	/// <summary>
-	/// サーバーの課金チェック設定（chKak）。SarberInfoが書く
-	/// </summary>
-	public int checkServer;
-
-	ListShopContentMane listShopC;
-	bool kounyuuTyuu;
-
-	public void init(ListShopContentMane listShopC){
-		this.listShopC = listShopC;
-		//ストアの価格表記を取得
-		AppStore.RequestPrices (ListShopContentMane.storeProductID, onPrices);
-	}
-
-	void onPrices(string[] prices){
-		if (prices == null) {
-			return;
-		}
-		listShopC.mainC.mainParaMana.shopParameMane.setStoreCost (prices);
-		listShopC.contentAllUpdate ();
-	}
-
-	public void buy(int storeIDNum){
-		// 購入中は次の購入を受け付けない
-		if (kounyuuTyuu) {
-			return;
-		}
-		kounyuuTyuu = true;
-		listShopC.kakinLoadBack (true);
-		AppStore.Purchase (ListShopContentMane.storeProductID [storeIDNum], delegate(bool paid, string receipt) {
-			onPurchase (storeIDNum, paid);
-		});
-	}
-
-	void onPurchase(int storeIDNum, bool paid){
-		kounyuuTyuu = false;
-		listShopC.kakinLoadBack (false);
-		if (paid) {
-			listShopC.kounyuuSeikou (storeIDNum);
-		} else {
-			listShopC.kounyuuSippai ();
-		}
-	}
+public class StoreAndroidFunc : StoreFunc {
 }
