@@ -698,6 +698,7 @@ public class MainParameMana : MonoBehaviour
             setPto15notSave(14, lastDay);
         }
         int lastDayBounasTimes = (int)getPto15(15);
+        if (lastDayBounasTimes == -1) { lastDayBounasTimes = 0; }
         lastDayBounasTimes++;
         setPto15Save(15, lastDayBounasTimes);
     }

@@ -282,12 +282,10 @@ public class My : MonoBehaviour
         kaidanY0 = transform.position.y;
     }
 
-    /// <summary> 階段: 6 番の道具（item6KaitanSpeed）で速くなる </summary>
+    /// <summary> 階段を上る（ちび勇者は下りる） </summary>
     void kaidanUpdate(float dt)
     {
-        float bai = myMana.item6KaitanSpeed;
-        if (bai <= 0) bai = 1f;
-        kaidanT += dt * bai;
+        kaidanT += dt;
         float t = kaidanT / kaidanTime;
         if (t > 1f) t = 1f;
 
