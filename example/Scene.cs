@@ -226,6 +226,7 @@ public class Scene
         }
         ui.crystalBack = Ui("crystalBack", hud);
         ui.crystalText.transform.SetParent(ui.crystalBack.transform, false);
+        ui.crystalText.text = "0";
 
         var windows = Ui("Windows", ct, typeof(WindowUIMana));
         var wui = windows.GetComponent<WindowUIMana>();
@@ -417,6 +418,16 @@ public class Scene
         scroll.contentViewRT = scroll.contentView.GetComponent<RectTransform>();
         scroll.contentViewRT.sizeDelta = new Vector2(760, 100);
         scroll.content = Ui("row", go.transform, row);
+        if (row == typeof(ShopListContent)) {
+            // The store button sits on the panel that the rows without a store price hide.
+            var shopRow = scroll.content.GetComponent<ShopListContent>();
+            shopRow.buttonKounyuu2Obj = Ui("buttonKounyuu2Obj", shopRow.transform);
+            var kounyu2 = Ui("buttonKounyu2", shopRow.buttonKounyuu2Obj.transform, typeof(ButtonScriptUpDownClick));
+            shopRow.buttonKounyu2 = kounyu2.AddComponent<Button>();
+            shopRow.buttonCKounyu2 = kounyu2.GetComponent<ButtonScriptUpDownClick>();
+            shopRow.textKounyu2Title = Add<Text>("textKounyu2Title", shopRow.buttonKounyuu2Obj.transform);
+            shopRow.textKounyu2Cost = Add<Text>("textKounyu2Cost", shopRow.buttonKounyuu2Obj.transform);
+        }
         AutoWire(scroll.content.GetComponent(row));
         return go;
     }
