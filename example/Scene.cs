@@ -277,7 +277,9 @@ public class Scene
 
         // The windows over the field.
         wui.wallBackObj = Ui("wallBack", wt);
-        wui.optionBack = Ui("optionBack", wt, typeof(OptionBackEnable));
+        wui.optionBack = Ui("optionBack", wt);
+        var optionBackEnable = Ui("OptionBackEnable", wt, typeof(OptionBackEnable)).GetComponent<OptionBackEnable>();
+        game.transform.Find("SnsFunc").GetComponent<SnsFunc>().optionBackObj = wui.optionBack;
         var ob = wui.optionBack.transform;
         mainGame.optionWindow = gc.optionWindow = wui.optionBack;
         mainGame.uiWallBackObj = gc.uiWallBackObj = wui.wallBackObj;
@@ -291,7 +293,7 @@ public class Scene
         ButtonTo("Credit", wo, wui, "optionCredit");
         ButtonTo("Ouen", wo, wui, "optionOuen");
         ButtonTo("Houkoku", wo, wui, "optionHoukoku");
-        ButtonTo("Screenshot", wo, wui.optionBack.GetComponent<OptionBackEnable>(), "ssFunc");
+        ButtonTo("Screenshot", wo, optionBackEnable, "ssFunc");
         wui.bgmImage = wo.Find("BGM").gameObject.AddComponent<Image>();
         wui.seImage = wo.Find("SE").gameObject.AddComponent<Image>();
         wui.var_id = Add<Text>("var_id", wo);
@@ -303,8 +305,9 @@ public class Scene
         var info = wui.windowInfo.GetComponent<InfoWindow>();
         wui.infoWindowC = info;
         var grid = Ui("itemGrid", wui.windowInfo.transform);
-        info.infoItemObj = Ui("infoItem", grid.transform, typeof(InfoItem));
-        info.infoItemMiniObj = Ui("infoItemMini", grid.transform, typeof(InfoItem));
+        // Both cell templates are named "moto": InfoWindow keeps only "moto" and "mask" when it lays out the grid.
+        info.infoItemObj = Ui("moto", grid.transform, typeof(InfoItem));
+        info.infoItemMiniObj = Ui("moto", grid.transform, typeof(InfoItem));
         info.maskObj = Ui("mask", grid.transform);
         foreach (var cell in new[] { info.infoItemObj, info.infoItemMiniObj }) {
             AutoWire(cell.GetComponent<InfoItem>());
