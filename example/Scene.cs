@@ -35,11 +35,6 @@ public class Scene
         return null;
     }
 
-    public GameObject Find(string name)
-    {
-        foreach (var c in All()) if (c is Transform && c.name == name) return c.gameObject;
-        return null;
-    }
 
     GameObject Make(string name, Transform parent, params Type[] types)
     {
@@ -74,9 +69,9 @@ public class Scene
     void OnClick(GameObject go, Component target, string method, int arg = -1)
     {
         var b = go.GetComponent<Button>() ?? go.AddComponent<Button>();
-        var m = target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+        var m = target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance);
         if (m == null) throw new MissingMethodException(target.GetType().Name, method);
-        b.onClick.AddListener(() => m.Invoke(m.IsStatic ? null : target, arg < 0 && m.GetParameters().Length == 0 ? null : new object[] { arg }));
+        b.onClick.AddListener(() => m.Invoke(target, arg < 0 ? null : new object[] { arg }));
     }
 
     GameObject ButtonTo(string name, Transform parent, Component target, string method, int arg = -1)
@@ -179,7 +174,6 @@ public class Scene
         // The camera, with the sky, hills, fog and clouds it moves.
         var camGo = Make("Main Camera", null, typeof(Camera), typeof(GameCamera));
         camera = camGo.GetComponent<Camera>();
-        camera.orthographic = true;
         camera.orthographicSize = 640;
         camera.transform.position = new Vector3(0, 640, -10);
         var gc = camGo.GetComponent<GameCamera>();

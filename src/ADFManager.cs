@@ -11,7 +11,6 @@ public class ADFManager : MonoBehaviour
 	
 	string ID;
 	bool show;
-	bool load;
 	
 	string zoneID = "adfRewardedVideo";
 	string appID_iOS = "ADF_APP_ID_IOS";
@@ -21,7 +20,6 @@ public class ADFManager : MonoBehaviour
 	/// 最初の読み込み（MovieADManager.init で一度）
 	/// </summary>
 	public void firstload () {
-		load = true;
 		initIDFunc();
 	}
 	
@@ -46,9 +44,6 @@ public class ADFManager : MonoBehaviour
 	}
 	
 	public void showFunc () {
-		if (!load) {
-			firstload();
-		}
 		initIDFunc();
 		show = true;
 		Debug.Log("ADF showFunc " + zoneID);

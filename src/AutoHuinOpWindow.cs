@@ -4,7 +4,7 @@ using UnityEngine.UI;
 /// <summary>
 /// 自動封印のオプションウィンドウ（WindowUIMana.onZitouHuinOption で開く）。
 /// 上から何階を残して下の階を封印するかを選ぶ（しない / 3 / 10 / 30 / 100 階）。設定は EnemyFloorManager が保存する。
-/// ボタン（子のオブジェクト、名前 = フィールド名）は open で onClick につなぐ。
+/// ボタン（子のオブジェクト、名前 = フィールド名）は Awake で onClick につなぐ。
 /// </summary>
 public class AutoHuinOpWindow : MonoBehaviour
 {
@@ -22,32 +22,26 @@ public class AutoHuinOpWindow : MonoBehaviour
     public Button button100;
     public Button buttonClose;
 
-    bool buttonSetOk;
-
-    void buttonSet()
+    void Awake()
     {
-        if (buttonSetOk) return;
-        buttonSetOk = true;
-        if (buttonOff != null) buttonOff.onClick.AddListener(huinOff);
-        if (button3 != null) button3.onClick.AddListener(huin3);
-        if (button10 != null) button10.onClick.AddListener(huin10);
-        if (button30 != null) button30.onClick.AddListener(huin30);
-        if (button100 != null) button100.onClick.AddListener(huin100);
-        if (buttonClose != null) buttonClose.onClick.AddListener(close);
+        buttonOff.onClick.AddListener(huinOff);
+        button3.onClick.AddListener(huin3);
+        button10.onClick.AddListener(huin10);
+        button30.onClick.AddListener(huin30);
+        button100.onClick.AddListener(huin100);
+        buttonClose.onClick.AddListener(close);
     }
 
     public void open()
     {
-        buttonSet();
         gameObject.SetActive(true);
-        if (titleText != null) titleText.text = L.g("自動封印");
-        if (setumeiText != null) setumeiText.text = L.g("上の階だけを残して、下の階を自動で封印します。兵士は封印していない一番下の階に出ます。");
+        titleText.text = L.g("自動封印");
+        setumeiText.text = L.g("上の階だけを残して、下の階を自動で封印します。兵士は封印していない一番下の階に出ます。");
         hyouzi();
     }
 
     void hyouzi()
     {
-        if (nowText == null || enemyFloorMane == null) return;
         int n = enemyFloorMane.autoHuinFloor;
         string s;
         if (n <= 0)
@@ -68,13 +62,13 @@ public class AutoHuinOpWindow : MonoBehaviour
         hyouzi();
     }
 
-    public void huinOff() { setHuin(0); }
-    public void huin3() { setHuin(3); }
-    public void huin10() { setHuin(10); }
-    public void huin30() { setHuin(30); }
-    public void huin100() { setHuin(100); }
+    void huinOff() { setHuin(0); }
+    void huin3() { setHuin(3); }
+    void huin10() { setHuin(10); }
+    void huin30() { setHuin(30); }
+    void huin100() { setHuin(100); }
 
-    public void close()
+    void close()
     {
         gameObject.SetActive(false);
         windowUIMana.autoHuinOptionClose();

@@ -39,16 +39,10 @@ public class Enemy : MonoBehaviour
 
         if (sr == null) sr = gameObject.GetComponent<SpriteRenderer>();
         if (sr == null) sr = gameObject.AddComponent<SpriteRenderer>();
-        string gra = "enemy" + syu;
-        if (sr.sprite == null || sr.sprite.name != gra)
-        {
-            Sprite sp = new Sprite();
-            sp.name = gra;
-            sr.sprite = sp;
-        }
+        sr.sprite = efm.mainC.enemyGraMane.getEnemy(syu);
         sr.color = Color.white;
-        // 偶数階は左へ歩くので敵は右向き、奇数階は左向き
-        sr.flipX = floor % 2 == 1;
+        // 味方と向き合う: 偶数階は味方が左へ歩くので敵は右向き（My と同じく右向きは flipX）、奇数階は左向き
+        sr.flipX = floor % 2 == 0;
         transform.localScale = boss ? new Vector3(1.6f, 1.6f, 1f) : Vector3.one;
 
         gameObject.SetActive(true);

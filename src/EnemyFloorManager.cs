@@ -60,12 +60,12 @@ public class EnemyFloorManager : MonoBehaviour
 
         // [0] activeFloorMax, [1] bestDropGetFloor, [2] autoHuinFloor, [3] activeFloorMin
         int[] saveArr = ES2Load.LoadIntArray(4, "efm");
-        if (saveArr != null && saveArr.Length >= 4 && saveArr[0] >= 1)
+        if (saveArr[0] >= 1)
         {
-            activeFloorMax = Mathf.Min(saveArr[0], floorMaxTimes);
+            activeFloorMax = saveArr[0];
             bestDropGetFloor = saveArr[1];
             autoHuinFloor = saveArr[2];
-            activeFloorMin = Mathf.Clamp(saveArr[3], 0, activeFloorMax - 1);
+            activeFloorMin = saveArr[3];
         }
         else
         {
@@ -137,7 +137,7 @@ public class EnemyFloorManager : MonoBehaviour
         if (atkDown < 1) atkDown = 1;
         if (hpDown < 1) hpDown = 1;
 
-        if (floorEnemy != null && (atkDown != item29_31AtkDown || hpDown != item30_32HpDown))
+        if (atkDown != item29_31AtkDown || hpDown != item30_32HpDown)
         {
             for (int f = 0; f < floorMaxTimes; f++)
             {
@@ -345,9 +345,8 @@ public class EnemyFloorManager : MonoBehaviour
             if (isBossFloor(floor) && floor > bestDropGetFloor)
             {
                 mainC.effectC.OnGetItem(pos, 1);
+                //落とした階は setNotGetItem が setBestDropGetFloor で記録する
                 mainC.mainParaMana.setNotGetItem(new int[] { floor }, false, true);
-                //setNotGetItem から setBestDropGetFloor が呼ばれる
-                if (floor > bestDropGetFloor) setBestDropGetFloor(floor);
             }
             updateActiveFloorMinAutoSet();
         }
@@ -437,7 +436,6 @@ public class EnemyFloorManager : MonoBehaviour
     /// </summary>
     public void setAutoHuin(int nokosuFloor)
     {
-        if (nokosuFloor < 0) nokosuFloor = 0;
         autoHuinFloor = nokosuFloor;
         updateActiveFloorMinAutoSet();
         save();
@@ -449,8 +447,6 @@ public class EnemyFloorManager : MonoBehaviour
     /// </summary>
     public void updateActiveFloorMinAutoSet()
     {
-        if (floorEnemy == null) return;
-
         int top = activeFloorMax;
         if (mainC.myMana.bestFloor > top) top = mainC.myMana.bestFloor;
 

@@ -17,9 +17,7 @@ public class HuguaiHoukokuNet : ServerWrite {
 	bool syorityu;//送信中
 
 	void Awake () {
-		if (houkokuSendButton != null) {
-			houkokuSendButton.onClick.AddListener (houkokuSend);
-		}
+		houkokuSendButton.onClick.AddListener (houkokuSend);
 	}
 
 	//届いたらお礼、届かなかったらネットの警告
@@ -48,8 +46,7 @@ public class HuguaiHoukokuNet : ServerWrite {
 			return;
 		}
 		SE.ok();
-		if (Application.internetReachability == NetworkReachability.NotReachable) {
-			mainParaMana.windowUIMana.notNetWarning(true, false);
+		if (mainParaMana.windowUIMana.notNetWarning()) {
 			return;
 		}
 		syorityu = true;

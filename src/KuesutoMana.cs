@@ -35,9 +35,7 @@ public class KuesutoMana : MonoBehaviour {
 
 	void Awake () {
 		load ();
-		if (kuestWindowC != null) {
-			kuestWindowC.gameObject.SetActive (false);
-		}
+		kuestWindowC.gameObject.SetActive (false);
 	}
 
 	void load () {
@@ -132,8 +130,8 @@ public class KuesutoMana : MonoBehaviour {
 		if (kuestMode != 1) {
 			return;
 		}
+		// 残り時間は kuesutoStartHantei が入れた（開始待ちの間は減らない）
 		kuestMode = 2;
-		kuestTime = kuestTimeMin * 60;
 		save ();
 		windowUpd ();
 	}
@@ -184,28 +182,18 @@ public class KuesutoMana : MonoBehaviour {
 
 	/// <summary> クエスト窓の文字 </summary>
 	void windowUpd () {
-		if (kuestWindowC.setumei != null) {
-			kuestWindowC.setumei.text = L.g ("[0]階まで登ろう").Replace ("[0]", kuestFloor + string.Empty);
+		kuestWindowC.setumei.text = L.g ("[0]階まで登ろう").Replace ("[0]", kuestFloor + string.Empty);
+		kuestWindowC.numFloorText.text = mainC.myMana.bestFloor + "/" + kuestFloor;
+		int t = Mathf.CeilToInt (kuestTime);
+		if (t < 0) {
+			t = 0;
 		}
-		if (kuestWindowC.numFloorText != null) {
-			kuestWindowC.numFloorText.text = mainC.myMana.bestFloor + "/" + kuestFloor;
-		}
-		if (kuestWindowC.numTimeText != null) {
-			int t = Mathf.CeilToInt (kuestTime);
-			if (t < 0) {
-				t = 0;
-			}
-			kuestWindowC.numTimeText.text = (t / 60) + ":" + (t % 60).ToString ("00");
-		}
+		kuestWindowC.numTimeText.text = (t / 60) + ":" + (t % 60).ToString ("00");
 		for (int i = 0; i < 2; i++) {
 			bool on = kuestHousyu [i] != 0;
-			if (kuestWindowC.getNum != null && i < kuestWindowC.getNum.Length && kuestWindowC.getNum [i] != null) {
-				kuestWindowC.getNum [i].text = "x" + kuestHousyu [i];
-				kuestWindowC.getNum [i].gameObject.SetActive (on);
-			}
-			if (kuestWindowC.getIco != null && i < kuestWindowC.getIco.Length && kuestWindowC.getIco [i] != null) {
-				kuestWindowC.getIco [i].gameObject.SetActive (on);
-			}
+			kuestWindowC.getNum [i].text = "x" + kuestHousyu [i];
+			kuestWindowC.getNum [i].gameObject.SetActive (on);
+			kuestWindowC.getIco [i].gameObject.SetActive (on);
 		}
 	}
 
@@ -229,9 +217,6 @@ public class KuesutoMana : MonoBehaviour {
 		if (housyu [1] != 0) {
 			// アイテムは目標の階より下のドロップ階（10の倍数-1）から
 			int f = kuestFloor - kuestFloor % 10 - 1;
-			if (f < 9) {
-				f = 9;
-			}
 			int[] floors = new int[housyu [1]];
 			for (int i = 0; i < floors.Length; i++) {
 				floors [i] = f;

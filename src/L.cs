@@ -7,9 +7,9 @@ using System.Collections.Generic;
 /// g: UIの文言。キーは日本語の文言そのものなので、キーをそのまま返す。
 /// g_item: アイテムの文言（Resources/ItemText.txt の "キー=値" の行、値の中の \n は改行）。
 /// Tani: 数字を 万・億・兆・京・垓… の単位つき、有効数字4桁（切り捨て）で書く。例 12345 → "1.234万"、999 → "999"。
-/// LZ: 言語ごとの調整値。順番は langID と同じ
+/// LZ: 言語ごとの調整値。順番は getContry と同じ
 ///   0 日本語, 1 英語, 2 中国語(簡体), 3 中国語(繁体), 4 韓国語, 5 ほかのヨーロッパの言語（独仏西伊葡露など）, 6 それ以外。
-/// getContry: サーバーに送る言語番号（上の順番と同じ）。
+/// getContry: 言語番号（上の順番と同じ）。サーバーにも送る。
 /// </summary>
 public static class L {
 
@@ -86,7 +86,7 @@ public static class L {
 	/// <summary>
 	/// 0 日本語, 1 英語, 2 中国語(簡体), 3 中国語(繁体), 4 韓国語, 5 ほかのヨーロッパの言語, 6 それ以外
 	/// </summary>
-	static int langID(){
+	public static int getContry(){
 		switch (Application.systemLanguage) {
 		case SystemLanguage.Japanese:
 			return 0;
@@ -112,7 +112,7 @@ public static class L {
 	}
 
 	public static float LZ(float ja, float en, float zhHans, float zhHant, float ko, float eu, float other){
-		switch (langID()) {
+		switch (getContry()) {
 		case 0: return ja;
 		case 1: return en;
 		case 2: return zhHans;
@@ -121,9 +121,5 @@ public static class L {
 		case 5: return eu;
 		}
 		return other;
-	}
-
-	public static int getContry(){
-		return langID();
 	}
 }

@@ -80,38 +80,23 @@ public class My : MonoBehaviour
         int floorMuki = EnemyFloorManager.getFloorMuki(floor);
         muki = dowahu ? -floorMuki : floorMuki;
 
-        bool hero = para != null && myMana != null && para == myMana.getLvMyHeroParame();
-        if (dowahu) hero = true;
+        hp = para.hp;
+        atk = para.atk;
+        speed = para.speed;
 
-        hp = para != null ? para.hp : 1;
-        atk = para != null ? para.atk : 1;
-        speed = (para != null && para.speed > 0) ? para.speed : 1f;
-
-        double baiB = myMana != null ? myMana.item7BaersakaNouryoku : 1;
-        if (dowahu)
+        //勇者の para.id は -1、兵士は種類の番号
+        myID = dowahu ? -6 : berserker ? -2 : mazin ? -3 : para.id;
+        double baiB = myMana.item7BaersakaNouryoku;
+        if (myID == -2)
         {
-            myID = -6;
-        }
-        else if (berserker)
-        {
-            myID = -2;
             hp = hp * 3 * baiB;
             atk = atk * 5 * baiB;
         }
-        else if (mazin)
+        else if (myID == -3)
         {
-            myID = -3;
             hp = hp * 18 * baiB + hp * 14;
             atk = atk * 10 * baiB + atk * 5;
-            if (myMana != null) speed *= 1 + myMana.item45MazinSpeed * 0.01f;
-        }
-        else if (hero)
-        {
-            myID = -1;
-        }
-        else
-        {
-            myID = para != null ? para.id : 0;
+            speed *= 1 + myMana.item45MazinSpeed * 0.01f;
         }
 
         //絵
@@ -122,7 +107,7 @@ public class My : MonoBehaviour
         {
             if (myID >= 0)
             {
-                if (myID < heroGraMane.parameManeC.dataMy.param.Count) gra = heroGraMane.getSoldier(myID);
+                gra = heroGraMane.getSoldier(myID);
             }
             else if (myID == -2)
             {
@@ -137,7 +122,6 @@ public class My : MonoBehaviour
                 gra = heroGraMane.hero;
             }
         }
-        if (gra != null && gra.Length == 0) gra = null;
         if (gra == null && (sr.sprite == null || sr.sprite.name != graName()))
         {
             Sprite sp = new Sprite();
@@ -163,7 +147,6 @@ public class My : MonoBehaviour
     /// <summary> ドーピング（スキル）: 歩く・殴る速さ ×speedBairitu </summary>
     public void skillDopingOn(float speedBairitu)
     {
-        if (speedBairitu <= 0) speedBairitu = 1f;
         dopingBai = speedBairitu;
     }
 
@@ -189,7 +172,7 @@ public class My : MonoBehaviour
     public void damage(double d)
     {
         if (!on || dead) return;
-        if (myID == -3 && myMana != null && myMana.item41MazinMukouDame > 0)
+        if (myID == -3 && myMana.item41MazinMukouDame > 0)
         {
             if (Random.Range(0f, 100f) < myMana.item41MazinMukouDame) return;
         }
@@ -204,7 +187,7 @@ public class My : MonoBehaviour
         hp = 0;
         dead = true;
         kaidan = false;
-        if (myMana != null) myMana.deadMy(myID, this);
+        myMana.deadMy(myID, this);
         on = false;
         gameObject.SetActive(false);
     }

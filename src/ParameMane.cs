@@ -29,9 +29,6 @@ public class ParameMane : MonoBehaviour {
 	/// <summary> 勇者の同時召喚数の上限（アイテム33とスキルの分は別） </summary>
 	const int heroOkTimesMax = 60;
 
-	/// <summary> 一度に上げられるレベルの上限（コストの計算が大きくなりすぎないように） </summary>
-	const int lvMax = 99999;
-
 	// アイテムの効果（updateItem で読み直す）。29〜32（敵の攻撃力・体力ダウン）は EnemyFloorManager、
 	// 7, 33, 40〜45 は MyManager、24, 26 は MainGame、19 はショップ、36 は MainParameMana、44 は GameCamera が使う
 	double itemHP = 1;		// 1, 21, 34, 37 勇者と兵士の体力 %
@@ -61,18 +58,15 @@ public class ParameMane : MonoBehaviour {
 		}
 
 		lvHero = ES2Load.LoadInt(1, "lvHero");
-		if (lvHero < 1) lvHero = 1;
 		int syu = getMySyuTimes();
 		int[] lv = ES2Load.LoadIntArray(syu, "lvMy");
 		lvMy = new int[syu];
 		for (int i = 0; i < syu; i++) {
-			lvMy[i] = (lv[i] < 0) ? 0 : lv[i];
+			lvMy[i] = lv[i];
 		}
 
+		// 中身は Start の allPush で入れる
 		lvMyParame = new dataMyPrame[syu];
-		for (int i = 0; i < syu; i++) {
-			lvMyParame[i] = getMyLvUpStat(i);
-		}
 	}
 
 	/// <summary>
@@ -91,7 +85,6 @@ public class ParameMane : MonoBehaviour {
 	public dataMyPrame getHeroLvUpStat(int plusLv = 0){
 		DataMy.Param h = dataMy.hero;
 		int lv = lvHero + plusLv;
-		if (lv < 1) lv = 1;
 
 		dataMyPrame d = new dataMyPrame();
 		d.id = -1;
@@ -112,7 +105,6 @@ public class ParameMane : MonoBehaviour {
 	public dataMyPrame getMyLvUpStat(int myID, int plusLv = 0){
 		DataMy.Param p = dataMy.param[myID];
 		int lv = lvMy[myID] + plusLv;
-		if (lv < 0) lv = 0;
 		int lvS = (lv < 1) ? 1 : lv;
 
 		dataMyPrame d = new dataMyPrame();
@@ -120,7 +112,7 @@ public class ParameMane : MonoBehaviour {
 		d.graID = myID;
 		d.name = p.name;
 		d.lv = lv;
-		double syu = (itemMySyu != null && myID < itemMySyu.Length) ? itemMySyu[myID] : 1;
+		double syu = itemMySyu[myID];
 		d.hp = Math.Floor(p.hp * Math.Pow(p.hpUp, lvS - 1) * itemHP * itemMyHP * syu);
 		d.atk = Math.Floor(p.atk * Math.Pow(p.atkUp, lvS - 1) * itemATK * itemMyATK * syu + item46ATK);
 		d.speed = p.speed * itemMySpeed;
@@ -160,15 +152,13 @@ public class ParameMane : MonoBehaviour {
 	/// <summary> 勇者 LV lv → lv+1 のコスト </summary>
 	double heroStepCost(int lv){
 		DataMy.Param h = dataMy.hero;
-		double c = Math.Floor(h.cost * Math.Pow(h.costUp, lv - 1) * itemHeroCost);
-		return (c < 1) ? 1 : c;
+		return Math.Floor(h.cost * Math.Pow(h.costUp, lv - 1) * itemHeroCost);
 	}
 
 	/// <summary> 兵士 LV lv → lv+1 のコスト（LV0 → 1 が雇うコスト） </summary>
 	double myStepCost(int myID, int lv){
 		DataMy.Param p = dataMy.param[myID];
-		double c = Math.Floor(p.cost * Math.Pow(p.costUp, lv) * itemMyCost);
-		return (c < 1) ? 1 : c;
+		return Math.Floor(p.cost * Math.Pow(p.costUp, lv) * itemMyCost);
 	}
 
 	public double getHeroLvUpCost(int times){
@@ -195,7 +185,7 @@ public class ParameMane : MonoBehaviour {
 	/// 勇者を times LV上げる。コインが足りなければ何もしないで false。
 	/// </summary>
 	public bool heroLvUp(int times){
-		if (times < 1 || lvHero + times > lvMax) return false;
+		if (times < 1) return false;
 		double cost = getHeroLvUpCost(times);
 		if (!mainParaMana.coinIsUP(cost)) return false;
 
@@ -212,7 +202,7 @@ public class ParameMane : MonoBehaviour {
 	/// </summary>
 	public bool myLvUp(int myID, int times){
 		if (myID < 0 || myID >= getMySyuTimes()) return false;
-		if (times < 1 || lvMy[myID] + times > lvMax) return false;
+		if (times < 1) return false;
 		if (!myLvUpOk(myID)) return false;
 		double cost = getMyLvUpCost(myID, times);
 		if (!mainParaMana.coinIsUP(cost)) return false;

@@ -85,10 +85,6 @@ public class SnsFunc : MonoBehaviour {
 	/// </summary>
 	public void cVarRebyuOFF (int mode) {
 		rebyuOFFLoad ();
-		// 強い方（2）を後から弱い方（1）で上書きしない
-		if (rebyuOFF [0] == 2 && rebyuOFF [1] >= MainParameMana.rebyuMinVarInt && mode < 2) {
-			return;
-		}
 		rebyuOFF [0] = mode;
 		rebyuOFF [1] = MainParameMana.currentVarInt;
 		ES2Load.Save (rebyuOFF, "rebyuOFF");

@@ -35,27 +35,20 @@ public class ZikkouSkillManager : MonoBehaviour {
 	float[] skillKaihukuTime = new float[skillSyuTimes];
 	bool[] skillOn = new bool[skillSyuTimes];
 
-	bool loadOk;
-
 	void Awake () {
 		load ();
 	}
 
 	void load(){
-		if (loadOk) {
-			return;
-		}
-		loadOk = true;
-		// 発動の残り4つ、回復の残り4つの順で保存している
+		// 発動の残り4つ、回復の残り4つの順で保存している（回復の -1 は「発動中に回復された」の印）
 		double[] saveArr = ES2Load.LoadDoubleArray (skillSyuTimes * 2, "zSkill");
 		for (int i = 0; i < skillSyuTimes; i++) {
-			skillKatudouTime [i] = Mathf.Clamp ((float)saveArr [i], 0f, skillKatudouTimeMax [i]);
-			skillKaihukuTime [i] = Mathf.Clamp ((float)saveArr [skillSyuTimes + i], 0f, skillKaihukuTimeMax [i]);
+			skillKatudouTime [i] = (float)saveArr [i];
+			skillKaihukuTime [i] = (float)saveArr [skillSyuTimes + i];
 		}
 	}
 
 	public void gameStart(){
-		load ();
 		for (int i = 0; i < skillSyuTimes; i++) {
 			if (skillKatudouTime [i] > 0) {
 				if (i == 3) {

@@ -1,5 +1,5 @@
 // Stand-in for the rewarded-video ads plug-in UnityEngine.Advertisements (not rebuilt): prints one
-// "[ads]" line a call through Engine.Log; initialises on the next frame, and a shown video reports
+// "[ads]" line a call through Engine.Log; initialises on the next frame (not offline), and a shown video reports
 // ShowResult.Finished through ShowOptions.resultCallback on the next frame.
 using System;
 
@@ -16,13 +16,15 @@ namespace UnityEngine.Advertisements
     {
         static bool initialized;
 
+        internal static void Reset() { initialized = false; }
+
         public static bool isSupported { get { return true; } }
         public static bool isInitialized { get { return initialized; } }
 
         public static void Initialize(string gameId)
         {
             Engine.Log("[ads] Advertisement.Initialize " + gameId);
-            Engine.RunNextFrame(() => initialized = true);
+            Engine.RunNextFrame(() => initialized = !Engine.Offline);
         }
 
         public static bool IsReady(string placementId)

@@ -25,9 +25,7 @@ public static class ES2
 
     public static void Save<T>(T param, string identifier)
     {
-        string file = PathOf(identifier), tmp = file + ".tmp";
-        File.WriteAllText(tmp, JsonSerializer.Serialize(param, json));
-        File.Move(tmp, file, true);
+        File.WriteAllText(PathOf(identifier), JsonSerializer.Serialize(param, json));
     }
 
     /// <summary>The saved value; default(T) when nothing is saved under the key.</summary>

@@ -19,18 +19,9 @@ public class GameServerStandIn
 
     public string BaseUrl { get; private set; }
 
-    // port 0: GAME_SERVER_PORT if set, else a free port. settingsFile null: server-settings.txt beside
-    // the program. dataDir null: ~/.local/share/tower-game-server.
+    // port 0: GAME_SERVER_PORT if set, else a free port.
     public static GameServerStandIn Start(string settingsFile, string dataDir, int port = 0)
     {
-        if (settingsFile == null)
-        {
-            settingsFile = Path.Combine(AppContext.BaseDirectory, "server-settings.txt");
-        }
-        if (dataDir == null)
-        {
-            dataDir = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "tower-game-server");
-        }
         if (port == 0)
         {
             int.TryParse(Environment.GetEnvironmentVariable("GAME_SERVER_PORT"), out port);

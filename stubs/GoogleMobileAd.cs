@@ -69,6 +69,15 @@ public static class GoogleMobileAd
     public static Action OnInterstitialLoaded = delegate { };
     public static Action OnInterstitialOpened = delegate { };
 
+    // A new scene starts the plug-in anew.
+    internal static void Reset()
+    {
+        IsInited = false;
+        lastBannerId = 0;
+        banners = new Banner[0];
+        OnInterstitialLoaded = OnInterstitialOpened = delegate { };
+    }
+
     public static void Init()
     {
         Engine.Log("[ads] GoogleMobileAd.Init");
@@ -110,25 +119,13 @@ public static class GoogleMobileAd
         Engine.Log("[ads] GoogleMobileAd.LoadInterstitialAd");
         Engine.RunNextFrame(() =>
         {
-            if (Application.internetReachability != NetworkReachability.NotReachable) Call(OnInterstitialLoaded);
+            if (Application.internetReachability != NetworkReachability.NotReachable) OnInterstitialLoaded();
         });
     }
 
     public static void ShowInterstitialAd()
     {
         Engine.Log("[ads] GoogleMobileAd.ShowInterstitialAd");
-        Engine.RunNextFrame(() => Call(OnInterstitialOpened));
-    }
-
-    // Handlers of components destroyed since (or forgotten by a new scene) are skipped.
-    static void Call(Action a)
-    {
-        if (a == null) return;
-        foreach (Delegate d in a.GetInvocationList())
-        {
-            UnityEngine.Object o = d.Target as UnityEngine.Object;
-            if (d.Target is UnityEngine.Object && o == null) continue;
-            ((Action)d)();
-        }
+        Engine.RunNextFrame(() => OnInterstitialOpened());
     }
 }

@@ -30,17 +30,7 @@ namespace UnityEngine
                 return;
             }
             string target = Redirect(url);
-            HttpRequestMessage req;
-            try
-            {
-                req = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, target);
-            }
-            catch (Exception e)
-            {
-                _error = e.Message;
-                done = true;
-                return;
-            }
+            HttpRequestMessage req = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, target);
             if (form != null)
             {
                 req.Content = new FormUrlEncodedContent(form.fields);
@@ -90,14 +80,10 @@ namespace UnityEngine
         void Wait()
         {
             if (done) return;
-            if (task != null && !task.Wait(TimeSpan.FromSeconds(11)))
-            {
-                _error = "Request timeout";
-            }
+            task.Wait();
             done = true;
         }
 
-        public bool isDone { get { return done || task == null || task.IsCompleted; } }
         public string text { get { Wait(); return _text; } }
         public string error { get { Wait(); return _error; } }
         public override bool keepWaiting { get { Wait(); return false; } }

@@ -46,17 +46,15 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float time { get; private set; }
         public static int frameCount { get; private set; }
-        internal static void Reset() { deltaTime = 0; time = 0; frameCount = 0; }
-        internal static void Advance(float dt) { frameCount++; deltaTime = dt; time += dt; }
+        internal static void Reset() { deltaTime = 0; frameCount = 0; }
+        internal static void Advance(float dt) { frameCount++; deltaTime = dt; }
     }
 
     public static class Debug
     {
         static string Text(object message) => message == null ? "Null" : message.ToString();
         public static void Log(object message) => Engine.Log(Text(message));
-        public static void LogWarning(object message) => Engine.Log("[warning] " + Text(message));
         public static void LogError(object message) => Engine.Log("[error] " + Text(message));
     }
 

@@ -19,15 +19,14 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        bool m_Enabled = true;
     }
 
     public sealed class SpriteRenderer : Renderer
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] Color m_Color = Color.white;
-        [SerializeField] bool m_FlipX;
+        Sprite m_Sprite;
+        Color m_Color = Color.white;
+        bool m_FlipX;
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public Color color { get { return m_Color; } set { m_Color = value; } }
         public bool flipX { get { return m_FlipX; } set { m_FlipX = value; } }
@@ -36,14 +35,12 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public AudioClip() { }
-        public AudioClip(string name) { this.name = name; }
     }
 
     public sealed class AudioSource : Behaviour
     {
-        [SerializeField] AudioClip m_Clip;
-        [SerializeField] float m_Volume = 1f;
-        public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
+        AudioClip m_Clip;
+        float m_Volume = 1f;
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
         public void PlayOneShot(AudioClip clip)
@@ -61,7 +58,6 @@ namespace UnityEngine
         public int width { get; }
         public int height { get; }
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             this.width = Math.Max(1, width);
@@ -150,17 +146,12 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; }
-        public byte[] bytes => Encoding.UTF8.GetBytes(text);
-        public override string ToString() => text;
     }
 
     public static class Resources

@@ -5,8 +5,6 @@ namespace UnityEngine
     public sealed class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
-        public Color backgroundColor { get; set; } = Color.black;
 
         public static Camera main
         {
@@ -20,7 +18,6 @@ namespace UnityEngine
 
         public int pixelWidth => Screen.width;
         public int pixelHeight => Screen.height;
-        public float aspect => (float)pixelWidth / pixelHeight;
 
         float UnitsPerPixel => 2f * orthographicSize / pixelHeight;
 

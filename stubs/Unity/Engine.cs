@@ -15,7 +15,6 @@ namespace UnityEngine
 
     public static class Engine
     {
-        internal static readonly List<GameObject> gameObjects = new List<GameObject>();
         internal static readonly List<Component> components = new List<Component>();
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
@@ -87,10 +86,8 @@ namespace UnityEngine
         // ---- scene ----
         public static void Reset()
         {
-            foreach (Component c in components) c.destroyed = true;
-            foreach (GameObject g in gameObjects) g.destroyed = true;
+            foreach (Component c in components) { c.destroyed = true; c.go.destroyed = true; }
             components.Clear();
-            gameObjects.Clear();
             pendingDestroy.Clear();
             coroutines.Clear();
             lock (nextFrameLock) nextFrame = new List<Action>();
@@ -99,6 +96,8 @@ namespace UnityEngine
             Input.Reset();
             Screen.Reset();
             Resources.Reset();
+            UnityEngine.Advertisements.Advertisement.Reset();
+            GoogleMobileAd.Reset();
             QuitRequested = false;
             building = true;
             ReadSettings();
@@ -111,7 +110,6 @@ namespace UnityEngine
             {
                 foreach (Component c in x.comps.ToArray()) Deactivate(c);
                 x.asset = true;
-                gameObjects.Remove(x);
                 components.RemoveAll(c => ReferenceEquals(c.go, x));
             }
         }
@@ -130,7 +128,7 @@ namespace UnityEngine
             {
                 if (c.started || !c.awoken || !(c is Behaviour b) || !b.isActiveAndEnabled) continue;
                 c.started = true;
-                if (Send(c, "Start") is IEnumerator routine && c is MonoBehaviour mb) mb.StartCoroutine(routine);
+                Send(c, "Start");
             }
             foreach (Component c in snap)
                 if (c.started && ((Behaviour)c).isActiveAndEnabled) Send(c, "Update");
@@ -156,7 +154,6 @@ namespace UnityEngine
                 foreach (Object o in list) DestroyNow(o);
             }
             components.RemoveAll(c => c.destroyed);
-            gameObjects.RemoveAll(g => g.destroyed);
             Input.ClearEdges();
         }
 
@@ -167,13 +164,12 @@ namespace UnityEngine
         public static void MouseDown(float x, float y) { Input.mouse = new Vector3(x, y, 0); Input.held = true; Input.down = true; }
         public static void MouseMove(float x, float y) { Input.mouse = new Vector3(x, y, 0); }
         public static void MouseUp() { Input.held = false; Input.up = true; }
-        public static void KeyUp(KeyCode k) { Input.keysUp.Add(k); }
 
         /// <summary>Sends a pointer event to the handlers of the enabled components on an active object; false if none.</summary>
         public static bool SendPointer(GameObject go, PointerEvent e)
         {
             if (go == null || !go.activeInHierarchy) return false;
-            var data = new PointerEventData { position = Input.mousePosition, pointerPress = go, pointerEnter = go };
+            var data = new PointerEventData();
             bool any = false;
             foreach (Component c in go.comps.ToArray())
             {
@@ -263,8 +259,6 @@ namespace UnityEngine
         {
             foreach (Component c in components.ToArray())
                 if (!c.destroyed && c.go.activeInHierarchy) yield return c;
-            foreach (GameObject g in gameObjects.ToArray())
-                if (!g.destroyed && g.activeInHierarchy) yield return g;
         }
 
         internal static void QueueDestroy(Object o)
@@ -290,7 +284,6 @@ namespace UnityEngine
                     x.destroyed = true;
                     foreach (Component c in x.comps) c.destroyed = true;
                 }
-                StopOwnedBy(co => co.owner.destroyed);
             }
             else if (o is Transform)
             {
@@ -302,7 +295,6 @@ namespace UnityEngine
                 if (c.awoken) Send(c, "OnDestroy");
                 c.destroyed = true;
                 c.go.comps.Remove(c);
-                StopOwnedBy(co => co.owner == null);
             }
             else o.destroyed = true;
         }
@@ -335,11 +327,10 @@ namespace UnityEngine
             bool more;
             try { more = !co.done && co.routine.MoveNext(); }
             catch (Exception e) { Report(e); more = false; }
-            if (!more || co.done) { co.Finish(); return; }
+            if (!more || co.done) { co.done = true; return; }
             co.Wait(co.routine.Current);
         }
 
-        internal static void StepWaiter(Coroutine co) => Step(co);
 
         // ---- messages (internal) ----
         static readonly Dictionary<(Type, string, int), MethodInfo> messageCache = new Dictionary<(Type, string, int), MethodInfo>();

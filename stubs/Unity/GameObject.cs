@@ -13,15 +13,10 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset, bool rect)
         {
             this.name = name;
             this.asset = asset;
-            if (!asset) Engine.gameObjects.Add(this);
             AddComponentRaw(rect ? typeof(RectTransform) : typeof(Transform));
         }
 

@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's Input: mouse and keys fed by the host through Engine.MouseDown/MouseMove/
-// MouseUp/KeyUp; edge flags last one Engine.Frame. Not rebuilt: no touches (always empty), no axes.
-using System.Collections.Generic;
+// Stand-in for the Unity engine's Input: the mouse fed by the host through Engine.MouseDown/MouseMove/
+// MouseUp; edge flags last one Engine.Frame. Not rebuilt: no keys (the host sends none), no touches, no axes.
 
 namespace UnityEngine
 {
@@ -8,17 +7,15 @@ namespace UnityEngine
     {
         internal static Vector3 mouse;
         internal static bool held, down, up;
-        internal static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition => mouse;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetKeyUp(KeyCode key) => keysUp.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => false;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
 
-        internal static void ClearEdges() { down = false; up = false; keysUp.Clear(); }
+        internal static void ClearEdges() { down = false; up = false; }
         internal static void Reset() { ClearEdges(); held = false; mouse = Vector3.zero; }
     }
 

@@ -32,12 +32,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, false, position, rotation);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, true, null);
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Instantiate((Object)original, position, rotation);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Instantiate((Object)original, parent);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -56,8 +52,6 @@ namespace UnityEngine
         internal Object CloneShallow() => (Object)MemberwiseClone();
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class HideInInspector : Attribute { }
@@ -91,7 +85,7 @@ namespace UnityEngine
             else
             {
                 rt.localPosition = position ?? src.transform.position;
-                rt.localRotation = rotation ?? src.transform.rotation;
+                
             }
             Engine.ActivateTree(root);
             return map[original];
@@ -131,7 +125,7 @@ namespace UnityEngine
                     foreach (FieldInfo f in k.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     {
                         if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly) continue;
-                        if (f.IsPublic || f.IsDefined(typeof(SerializeField)) || k.Assembly == stubs)
+                        if (f.IsPublic || k.Assembly == stubs)
                             list.Add(f);
                     }
                 }

@@ -46,7 +46,6 @@ namespace UnityEngine
 
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-        public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
@@ -71,18 +70,10 @@ namespace UnityEngine
             parentT.children.Remove(this);
             parentT.children.Add(this);
         }
-        public void SetAsFirstSibling()
-        {
-            if (parentT == null) return;
-            parentT.children.Remove(this);
-            parentT.children.Insert(0, this);
-        }
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
-        public Quaternion rotation { get { return lr; } set { lr = value; } }
         public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
         public Vector3 position
@@ -112,11 +103,6 @@ namespace UnityEngine
             if (t is RectTransform r) { sizeDelta = r.sizeDelta; pivot = r.pivot; }
         }
 
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
         public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
     }
 }

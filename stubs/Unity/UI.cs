@@ -12,8 +12,6 @@ namespace UnityEngine.Events
     {
         internal readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { if (call != null) calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
             foreach (UnityAction a in calls.ToArray()) a();
@@ -32,10 +30,6 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData
     {
-        public Vector2 position { get; set; }
-        public int pointerId { get; set; }
-        public GameObject pointerPress { get; set; }
-        public GameObject pointerEnter { get; set; }
     }
 }
 
@@ -43,30 +37,29 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : MonoBehaviour
     {
-        [SerializeField] Color m_Color = Color.white;
+        Color m_Color = Color.white;
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public RectTransform rectTransform => transform as RectTransform;
     }
 
     public class Text : Graphic
     {
-        [SerializeField] string m_Text = "";
-        [SerializeField] int m_FontSize = 14;
+        string m_Text = "";
+        int m_FontSize = 14;
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
         public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
     public class Image : Graphic
     {
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] float m_FillAmount = 1f;
+        Sprite m_Sprite;
+        float m_FillAmount = 1f;
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
     public class Selectable : MonoBehaviour
     {
-        [SerializeField] bool m_Interactable = true;
+        bool m_Interactable = true;
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
     }
 
@@ -74,8 +67,8 @@ namespace UnityEngine.UI
     {
         public class ButtonClickedEvent : UnityEvent { }
 
-        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get { return m_OnClick; } }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
