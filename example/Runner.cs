@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The Unity player's loop for the scene: runs frames at a fixed step and carries out typed commands
-/// (wait, tap, down, move, up, press, buttons, show, pause, resume, quit).
+/// (wait, tap, down, move, up, press, type, buttons, show, pause, resume, quit).
 /// </summary>
 public class Runner
 {
@@ -53,13 +53,14 @@ public class Runner
         case "move": Engine.MouseMove(Num(arg, 0), Num(arg, 1)); Engine.Frame(Step); return string.Empty;
         case "up": Engine.MouseUp(); Engine.Frame(Step); Hover(PointerEvent.Exit); return string.Empty;
         case "press": return Press(arg);
+        case "type": return TypeInto(arg);
         case "buttons": return string.Join("\n", Pressable().Select(Path));
         case "show": return Show();
         case "pause": Engine.ApplicationFocus(false); Engine.ApplicationPause(true); return string.Empty;
         case "resume": Engine.ApplicationPause(false); Engine.ApplicationFocus(true); Engine.Frame(Step); return string.Empty;
         case "quit": Quit(); return string.Empty;
         }
-        return "unknown command: " + a[0] + " (wait S, tap X Y, down X Y, move X Y, up, press NAME, buttons, show, pause, resume, quit)";
+        return "unknown command: " + a[0] + " (wait S, tap X Y, down X Y, move X Y, up, press NAME, type NAME TEXT, buttons, show, pause, resume, quit)";
     }
 
     public void Quit()
@@ -138,6 +139,19 @@ public class Runner
         Engine.SendPointer(go, PointerEvent.Click);
         Engine.Frame(Step);
         return "pressed " + Path(go);
+    }
+
+    /// <summary>Types a line into an active Text, by object name or path, as the player types into an input field.</summary>
+    string TypeInto(string arg)
+    {
+        string[] a = arg.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+        string name = a.Length > 0 ? a[0] : string.Empty;
+        var t = scene.All().OfType<Text>().Where(x => x.gameObject.activeInHierarchy)
+            .FirstOrDefault(x => Path(x.gameObject) == name || Path(x.gameObject).EndsWith("/" + name));
+        if (t == null) return "no text to type into: " + name;
+        t.text = a.Length > 1 ? a[1] : string.Empty;
+        Engine.Frame(Step);
+        return "typed " + Path(t.gameObject);
     }
 
     string Show()

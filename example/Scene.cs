@@ -163,6 +163,8 @@ public class Scene
             Make(name, gt, Type.GetType(name + ", Game"));
         }
 
+        // ADFManager is a UnityAdsScript too: the video manager's Unity Ads script is the one of that name.
+        game.transform.Find("MovieADManager").GetComponent<MovieADManager>().unityAdsScriptC = game.transform.Find("UnityAdsScript").GetComponent<UnityAdsScript>();
         game.transform.Find("SkillTounokakeraGraMan").GetComponent<SkillTounokakeraGraMan>().item = Sprites("item", kakera.dataItem.param.Count);
 
         // The unit prefab that MyManager clones.

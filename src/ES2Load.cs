@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// Easy Save 2 (ES2) の読み書きをまとめたもの。
-/// Load はキーがあれば保存された値、なければ初期値を返す（読めない値のときも初期値）。
+/// Load はキーがあれば保存された値、なければ初期値を返す。
 /// 配列は、なければ指定の長さの0の配列（string は null の配列）。保存された配列が指定より短ければ
 /// 指定の長さまで0（null）で伸ばして返す。長さ0を指定してキーがなければ null（古い形式のキーの確認用）。
 /// </summary>
@@ -14,9 +14,7 @@ public static class ES2Load {
 	}
 
 	public static void Delete(string key){
-		if (ES2.Exists(key)) {
-			ES2.Delete(key);
-		}
+		ES2.Delete(key);
 	}
 
 	static bool tryLoad<T>(string key, out T v){
@@ -24,13 +22,8 @@ public static class ES2Load {
 		if (!ES2.Exists(key)) {
 			return false;
 		}
-		try {
-			v = ES2.Load<T>(key);
-			return true;
-		} catch (Exception) {
-			// 型が違う（古い形式など）ときは無いものとして扱う
-			return false;
-		}
+		v = ES2.Load<T>(key);
+		return true;
 	}
 
 	static T[] loadArray<T>(int length, string key){

@@ -8,10 +8,8 @@ using UnityEngine;
 public class Enemy : MonoBehaviour
 {
     public int floor;       //いる階（0から）
-    public int syu;         //種類（絵の名前 "enemy{syu}"）
-    public bool boss;       //ボス（アイテム階の最後）
     public bool on;         //プールで使用中
-    public double hp, hpMax, atk, coin;
+    public double hp, atk, coin;
 
     /// <summary>
     /// 今さわっている My（My.Update が毎フレーム書き、ManaCollider3 が読んで消す）
@@ -26,9 +24,7 @@ public class Enemy : MonoBehaviour
     {
         enemyFloorMane = efm;
         this.floor = floor;
-        this.syu = syu;
-        this.boss = boss;
-        this.hp = hpMax = hp;
+        this.hp = hp;
         this.atk = atk;
         this.coin = coin;
         touchMy = null;

@@ -148,7 +148,6 @@ public class EnemyFloorManager : MonoBehaviour
                     Enemy e = list[i];
                     e.atk = e.atk * item29_31AtkDown / atkDown;
                     e.hp = e.hp * item30_32HpDown / hpDown;
-                    e.hpMax = e.hpMax * item30_32HpDown / hpDown;
                 }
             }
         }
@@ -375,7 +374,6 @@ public class EnemyFloorManager : MonoBehaviour
     /// </summary>
     public void ManaCollider1()
     {
-        if (!started) return;
         int top = activeFloorMax - 1;
         int low = top - huukatuHani;
         if (low < activeFloorMin) low = activeFloorMin;
@@ -399,16 +397,14 @@ public class EnemyFloorManager : MonoBehaviour
     /// </summary>
     public void ManaCollider3(int[] myFloorTimes)
     {
-        if (!started) return;
         int top = activeFloorMax - 1;
         for (int f = top; f >= 0; f--)
         {
             List<Enemy> list = floorEnemy[f];
             if (list == null || list.Count == 0) continue;
-            bool myOn = myFloorTimes != null && f < myFloorTimes.Length && myFloorTimes[f] > 0;
+            bool myOn = myFloorTimes[f] > 0;
             for (int i = list.Count - 1; i >= 0; i--)
             {
-                if (i >= list.Count) continue;
                 Enemy e = list[i];
                 My m = e.touchMy;
                 e.touchMy = null;

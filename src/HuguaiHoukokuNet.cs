@@ -14,15 +14,12 @@ public class HuguaiHoukokuNet : ServerWrite {
 	/// <summary> 送信ボタン </summary>
 	public Button houkokuSendButton;
 
-	bool syorityu;//送信中
-
 	void Awake () {
 		houkokuSendButton.onClick.AddListener (houkokuSend);
 	}
 
 	//届いたらお礼、届かなかったらネットの警告
 	void houkokuEnd (bool ok) {
-		syorityu = false;
 		if (ok) {
 			houkokuText.text = string.Empty;
 			mainParaMana.windowUIMana.yesWindowStart(L.g("不具合報告"), L.g("送信しました。ありがとうございました！"), L.g("閉じる"));
@@ -42,14 +39,10 @@ public class HuguaiHoukokuNet : ServerWrite {
 	/// 送信ボタン
 	/// </summary>
 	public void houkokuSend () {
-		if (syorityu) {
-			return;
-		}
 		SE.ok();
 		if (mainParaMana.windowUIMana.notNetWarning()) {
 			return;
 		}
-		syorityu = true;
 		POST("HuguaiHoukoku", new string[]{ "s_key", "s_id", "s_var", "s_os", "s_model", "s_lan", "s_text" },
 			new string[]{ "YOUR_HOUKOKU_KEY", mainParaMana.getOutID(), mainParaMana.getVerStr(), osNum(),
 				SystemInfo.deviceModel, L.getContry() + string.Empty, houkokuText.text }, houkokuEnd);

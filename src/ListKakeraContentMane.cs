@@ -38,24 +38,15 @@ public class ListKakeraContentMane : ExtendsListContentMane {
 	}
 
 	public override void itemUpdate (GameObject content, int listID, int num) {
-		if (num < 0 || num >= kakeraParaMana.getItemTimes ()) {
-			content.SetActive (false);
-			return;
-		}
 		KakeraListContent klc = content.GetComponent<KakeraListContent> ();
 		ItemParame ip = kakeraParaMana.getData (num);
 		klc.textName.text = ip.name;
 		klc.textSetumei.text = ip.setumei + "\n" + ip.prmae;
-		Sprite[] item = skillTounokakeraGraMane.item;
-		if (item != null && ip.itemID >= 0 && ip.itemID < item.Length) {
-			klc.imageIcon.sprite = item [ip.itemID];
-		}
+		klc.imageIcon.sprite = skillTounokakeraGraMane.item [ip.itemID];
 	}
 
 	void sumUpdate () {
-		if (textSum != null) {
-			textSum.text = L.g ("獲得アイテム") + " : " + kakeraParaMana.getItemLv_nkoriItemSum_Hyouziyou ();
-		}
+		textSum.text = L.g ("獲得アイテム") + " : " + kakeraParaMana.getItemLv_nkoriItemSum_Hyouziyou ();
 	}
 
 	/// <summary>
@@ -72,7 +63,7 @@ public class ListKakeraContentMane : ExtendsListContentMane {
 			uiScrollC.reset ();
 		} else {
 			for (int i = 0; i < contentList.Length; i++) {
-				if (contentList [i] != null && contentList [i].activeSelf) {
+				if (contentList [i].activeSelf) {
 					itemUpdate (contentList [i], i, uiScrollC.getContentIDFromListID (i));
 				}
 			}

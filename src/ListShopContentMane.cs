@@ -95,7 +95,7 @@ public class ListShopContentMane : ExtendsListContentMane {
 			return;
 		}
 		for (int i = 0; i < contentList.Length; i++) {
-			if (contentList [i] != null && contentList [i].activeSelf) {
+			if (contentList [i].activeSelf) {
 				itemUpdate (contentList [i], i, uiScrollC.getContentIDFromListID (i));
 			}
 		}
@@ -129,9 +129,6 @@ public class ListShopContentMane : ExtendsListContentMane {
 	/// ストアで購入（ファイアソード）
 	/// </summary>
 	void onButtonKounyu2 (int contentID) {
-		if (contentID < 4 || contentID >= shopContentTimes) {
-			return;
-		}
 		SE.ok ();
 		int storeIDNum = contentID - 4;
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {

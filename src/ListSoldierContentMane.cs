@@ -22,13 +22,11 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 	float[] tMyTimeMax;
 
 	void Awake () {
-		if (syousaiSoldier != null) {
-			if (syousaiSoldier.buttonCLVUP != null) syousaiSoldier.buttonCLVUP.click = onSyousaiLVUP;
-			if (syousaiSoldier.buttonCLVUP10 != null) syousaiSoldier.buttonCLVUP10.click = onSyousaiLVUP10;
-			if (syousaiSoldier.buttonCLVUP100 != null) syousaiSoldier.buttonCLVUP100.click = onSyousaiLVUP100;
-			if (syousaiSoldier.buttonCSyousai != null) syousaiSoldier.buttonCSyousai.click = onSyousaiClose;
-			syousaiSoldier.gameObject.SetActive (false);
-		}
+		syousaiSoldier.buttonCLVUP.click = onSyousaiLVUP;
+		syousaiSoldier.buttonCLVUP10.click = onSyousaiLVUP10;
+		syousaiSoldier.buttonCLVUP100.click = onSyousaiLVUP100;
+		syousaiSoldier.buttonCSyousai.click = onSyousaiClose;
+		syousaiSoldier.gameObject.SetActive (false);
 	}
 
 	void OnDisable () {
@@ -79,9 +77,6 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 	/// 出す行の制限：雇っている種類と、その次のまだ雇っていない種類まで。
 	/// </summary>
 	public void seigen () {
-		if (contentList == null) {
-			return;
-		}
 		ParameMane pm = parameMane;
 		int syu = pm.getMySyuTimes ();
 		int last = syu - 1;
@@ -96,12 +91,7 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 
 	public override void itemUpdate (GameObject content, int listID, int num) {
 		SoldierListContent slc = content.GetComponent<SoldierListContent> ();
-		ParameMane pm = parameMane;
-		if (num < 0 || num >= pm.getMySyuTimes ()) {
-			content.SetActive (false);
-			return;
-		}
-		int lv = pm.lvMy [num];
+		int lv = parameMane.lvMy [num];
 
 		Sprite sp = mainC.heroGraMane.getSoldier (num, 0);
 		if (sp != null) {
@@ -178,10 +168,7 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 	}
 
 	float getGauge (int num) {
-		if (parameMane.lvMy [num] == 0 || tTimeMy == null || tMyTimeMax == null) {
-			return 0f;
-		}
-		if (num >= tTimeMy.Length || num >= tMyTimeMax.Length || tMyTimeMax [num] <= 0f) {
+		if (parameMane.lvMy [num] == 0) {
 			return 0f;
 		}
 		return Mathf.Clamp01 (tTimeMy [num] / tMyTimeMax [num]);
@@ -195,13 +182,13 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 		tMyTimeMax = myTimeMax;
 		if (contentList != null) {
 			for (int i = 0; i < contentList.Length; i++) {
-				if (contentList [i] != null && contentList [i].activeInHierarchy) {
+				if (contentList [i].activeInHierarchy) {
 					SoldierListContent slc = contentList [i].GetComponent<SoldierListContent> ();
 					slc.contentListGauge.fillAmount = getGauge (uiScrollC.getContentIDFromListID (i));
 				}
 			}
 		}
-		if (syousaiID >= 0 && syousaiSoldier != null && syousaiSoldier.gameObject.activeInHierarchy) {
+		if (syousaiID >= 0 && syousaiSoldier.gameObject.activeInHierarchy) {
 			syousaiSoldier.contentListGauge.fillAmount = getGauge (syousaiID);
 		}
 	}
@@ -210,11 +197,8 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 	/// 表示中の行をすべて書き直す
 	/// </summary>
 	void contentAllUpdate () {
-		if (contentList == null) {
-			return;
-		}
 		for (int i = 0; i < contentList.Length; i++) {
-			if (contentList [i] != null && contentList [i].activeSelf) {
+			if (contentList [i].activeSelf) {
 				itemUpdate (contentList [i], i, uiScrollC.getContentIDFromListID (i));
 			}
 		}
@@ -258,9 +242,6 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 
 	void onButtonSyousai (int listID) {
 		syousaiID = uiScrollC.getContentIDFromListID (listID);
-		if (syousaiSoldier == null) {
-			return;
-		}
 		SE.ok ();
 		syousaiSoldier.gameObject.SetActive (true);
 		syousaiUpdate ();
@@ -271,7 +252,7 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 	#region 詳細パネル
 
 	void syousaiUpdate () {
-		if (syousaiID < 0 || syousaiSoldier == null || !syousaiSoldier.gameObject.activeInHierarchy) {
+		if (syousaiID < 0 || !syousaiSoldier.gameObject.activeInHierarchy) {
 			return;
 		}
 		SyousaiSoldier ss = syousaiSoldier;
@@ -305,9 +286,7 @@ public class ListSoldierContentMane : ExtendsListContentMane {
 
 	void syousaiClose () {
 		syousaiID = -1;
-		if (syousaiSoldier != null) {
-			syousaiSoldier.gameObject.SetActive (false);
-		}
+		syousaiSoldier.gameObject.SetActive (false);
 	}
 
 	#endregion

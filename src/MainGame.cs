@@ -12,6 +12,7 @@ public class MainGame : MonoBehaviour
 	public MainParameMana mainParaMana;
 	public KuesutoMana kuestMana;
 	public Save2Mana save2Mana;
+	public SarberInfo sarberInfo;
 
 	public Camera gameCamera;
 	public GameCamera gameCameraC;
@@ -76,7 +77,7 @@ public class MainGame : MonoBehaviour
 
 		//放置ボーナスの起動
 		kidouBounus_skillTimeCheck ();
-		FindObjectOfType<SarberInfo> ().startFunc (L.getContry (), mainParaMana.getID (), 153);
+		sarberInfo.startFunc (L.getContry (), mainParaMana.getID (), mainParaMana.getCurrentVarInt ());
 
 		// Restarts the 5 second save lockout from the moment the systems have started.
 		savealltime = 5;

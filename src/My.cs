@@ -32,7 +32,7 @@ public class My : MonoBehaviour
     SpriteRenderer sr;
     Sprite[] gra;
 
-    bool dowahu, mazin;
+    bool dowahu;
     bool colliderOnFlag = true;
     float speed;
     float dopingBai = 1f;
@@ -62,7 +62,6 @@ public class My : MonoBehaviour
         getManager();
 
         this.dowahu = dowahu;
-        this.mazin = mazin;
         on = true;
         dead = false;
         kaidan = false;

@@ -26,9 +26,6 @@ public class ParameMane : MonoBehaviour {
 	/// <summary> MyManager に渡している兵士の能力（MyManager は同じ配列を持ち続ける） </summary>
 	dataMyPrame[] lvMyParame;
 
-	/// <summary> 勇者の同時召喚数の上限（アイテム33とスキルの分は別） </summary>
-	const int heroOkTimesMax = 60;
-
 	// アイテムの効果（updateItem で読み直す）。29〜32（敵の攻撃力・体力ダウン）は EnemyFloorManager、
 	// 7, 33, 40〜45 は MyManager、24, 26 は MainGame、19 はショップ、36 は MainParameMana、44 は GameCamera が使う
 	double itemHP = 1;		// 1, 21, 34, 37 勇者と兵士の体力 %
@@ -80,7 +77,7 @@ public class ParameMane : MonoBehaviour {
 	#region 能力
 
 	/// <summary>
-	/// 勇者の今のレベル + plusLv の能力。coinNextCost はその次の1LVのコスト。
+	/// 勇者の今のレベル + plusLv の能力。
 	/// </summary>
 	public dataMyPrame getHeroLvUpStat(int plusLv = 0){
 		DataMy.Param h = dataMy.hero;
@@ -95,12 +92,11 @@ public class ParameMane : MonoBehaviour {
 		d.atk = Math.Floor(h.atk * Math.Pow(h.atkUp, lv - 1) * itemATK * itemHeroATK + item46ATK);
 		d.speed = h.speed * itemHeroSpeed;
 		d.addTime = 0;
-		d.coinNextCost = heroStepCost(lv);
 		return d;
 	}
 
 	/// <summary>
-	/// 兵士 myID の今のレベル + plusLv の能力。LV0（まだ雇っていない）はLV1の能力で、coinNextCost は雇うコスト。
+	/// 兵士 myID の今のレベル + plusLv の能力。LV0（まだ雇っていない）はLV1の能力。
 	/// </summary>
 	public dataMyPrame getMyLvUpStat(int myID, int plusLv = 0){
 		DataMy.Param p = dataMy.param[myID];
@@ -120,7 +116,6 @@ public class ParameMane : MonoBehaviour {
 		float addTime = p.addTime * Mathf.Pow(0.99f, lvS - 1);
 		if (addTime < p.addTimeMin) addTime = p.addTimeMin;
 		d.addTime = addTime / itemAddTime;
-		d.coinNextCost = myStepCost(myID, lv);
 		return d;
 	}
 
@@ -128,9 +123,7 @@ public class ParameMane : MonoBehaviour {
 	/// 勇者の同時召喚数：LV5までは1LVごとに1人、その後は4LVごとに1人（アイテム33とスキルの分は MyManager が足す）
 	/// </summary>
 	int getHeroOkTimes(int lv){
-		int t = (lv <= 5) ? lv : 5 + (lv - 5) / 4;
-		if (t > heroOkTimesMax) t = heroOkTimesMax;
-		return t;
+		return (lv <= 5) ? lv : 5 + (lv - 5) / 4;
 	}
 
 	/// <summary>
@@ -185,7 +178,6 @@ public class ParameMane : MonoBehaviour {
 	/// 勇者を times LV上げる。コインが足りなければ何もしないで false。
 	/// </summary>
 	public bool heroLvUp(int times){
-		if (times < 1) return false;
 		double cost = getHeroLvUpCost(times);
 		if (!mainParaMana.coinIsUP(cost)) return false;
 
@@ -201,8 +193,6 @@ public class ParameMane : MonoBehaviour {
 	/// コインが足りなければ何もしないで false。
 	/// </summary>
 	public bool myLvUp(int myID, int times){
-		if (myID < 0 || myID >= getMySyuTimes()) return false;
-		if (times < 1) return false;
 		if (!myLvUpOk(myID)) return false;
 		double cost = getMyLvUpCost(myID, times);
 		if (!mainParaMana.coinIsUP(cost)) return false;
@@ -265,9 +255,8 @@ public class ParameMane : MonoBehaviour {
 			itemMySyu[i] = (i < itemIDMySyu.Length) ? 1 + para(itemIDMySyu[i]) * 0.01 : 1;
 		}
 		item46ATK = para(46);
-		// コストは半分まで
-		itemHeroCost = Math.Max(0.5, 1 - para(3) * 0.01);
-		itemMyCost = Math.Max(0.5, 1 - para(5) * 0.01);
+		itemHeroCost = 1 - para(3) * 0.01;
+		itemMyCost = 1 - para(5) * 0.01;
 		itemAddTime = 1 + (para(6) + para(39)) * 0.01f;
 		itemHeroSpeed = 1 + para(4) * 0.01f;
 		itemMySpeed = 1 + para(8) * 0.01f;

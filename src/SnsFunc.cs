@@ -54,9 +54,6 @@ public class SnsFunc : MonoBehaviour {
 		if (isRebyuOFF ()) {
 			return;
 		}
-		if (ouenWindowC.gameObject.activeInHierarchy) {
-			return;
-		}
 		ouenWindowC.ouenWinStart (0);
 	}
 

@@ -12,7 +12,6 @@ public class StoreFunc {
 	public int checkServer;
 
 	ListShopContentMane listShopC;
-	bool kounyuuTyuu;
 
 	public void init(ListShopContentMane listShopC){
 		this.listShopC = listShopC;
@@ -29,19 +28,13 @@ public class StoreFunc {
 	}
 
 	public void buy(int storeIDNum){
-		// 購入中は次の購入を受け付けない
-		if (kounyuuTyuu) {
-			return;
-		}
-		kounyuuTyuu = true;
 		listShopC.kakinLoadBack (true);
-		AppStore.Purchase (ListShopContentMane.storeProductID [storeIDNum], delegate(bool paid, string receipt) {
+		AppStore.Purchase (ListShopContentMane.storeProductID [storeIDNum], delegate(bool paid) {
 			onPurchase (storeIDNum, paid);
 		});
 	}
 
 	void onPurchase(int storeIDNum, bool paid){
-		kounyuuTyuu = false;
 		listShopC.kakinLoadBack (false);
 		if (paid) {
 			listShopC.kounyuuSeikou (storeIDNum);

@@ -17,7 +17,6 @@ public static class AppStore
     };
 
     static bool testPaid;
-    static int receiptNo;
 
     public static void SetTestPurchaseResult(bool paid)
     {
@@ -37,11 +36,10 @@ public static class AppStore
         Engine.RunNextFrame(() => onPrices(result));
     }
 
-    public static void Purchase(string productId, Action<bool, string> onResult)
+    public static void Purchase(string productId, Action<bool> onResult)
     {
         bool paid = testPaid;
-        string receipt = paid ? "test-receipt-" + productId + "-" + (++receiptNo) : "unpaid";
         Engine.Log("[store] Purchase " + productId + " -> " + (paid ? "paid (test)" : "unpaid"));
-        Engine.RunNextFrame(() => onResult(paid, receipt));
+        Engine.RunNextFrame(() => onResult(paid));
     }
 }

@@ -5,10 +5,10 @@
 using System;
 using UnityEngine;
 
-public enum GoogleGender { Unknown, Male, Female }
-public enum AndroidMonth { JANUARY = 1, FEBRUARY, MARCH, APRIL, MAY, JUNE, JULY, AUGUST, SEPTEMBER, OCTOBER, NOVEMBER, DECEMBER }
-public enum GADBannerSize { BANNER, SMART_BANNER }
-public enum GADInAppResolution { RESOLUTION_SUCCESS, RESOLUTION_FAILURE }
+public enum GoogleGender { Male }
+public enum AndroidMonth { MARCH }
+public enum GADBannerSize { SMART_BANNER }
+public enum GADInAppResolution { RESOLUTION_SUCCESS }
 
 public interface GoogleMobileAdBanner
 {

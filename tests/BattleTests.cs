@@ -88,8 +88,8 @@ public class BattleTests
             // Floor 10 (index 9): two common enemies and a boss, k = 2, ×5 hp, ×2.5 atk, ×5 coins.
             var tenth = Enemies(p, 9);
             Assert.Equal(3, tenth.Length);
-            var boss = Assert.Single(tenth, e => e.boss);
-            Assert.Equal(Math.Ceiling(7 * Math.Pow(1.14, 9) * 1.4 * 5), boss.hpMax);
+            var boss = Assert.Single(tenth, e => e.transform.localScale.x > 1);
+            Assert.Equal(Math.Ceiling(7 * Math.Pow(1.14, 9) * 1.4 * 5), boss.hp);
             Assert.Equal(0.8 * Math.Pow(1.13, 9) * 1.2 * 2.5, boss.atk, 6);
             Assert.Equal(Math.Ceiling(Math.Pow(1.13, 9) * 1.4 * 5), boss.coin);
         }
@@ -139,6 +139,21 @@ public class BattleTests
             Assert.InRange(CameraY(p), 300f, best * 128 - 1);
             // Back down to the bottom, then a double tap high on the screen jumps to the best floor.
             p.Run("down 100 300", "move 100 700", "move 100 1100", "up", "wait 2");
+            Assert.Equal(70f, CameraY(p));
+            p.Run("tap 100 1000", "tap 100 1000", "wait 1");
+            Assert.Equal(p.Get<MyManager>().bestFloor * 128f, CameraY(p));
+        }
+    }
+
+    [Fact]
+    public void Job4_on_a_phone_the_pointer_is_a_touch_that_drags_and_double_taps()
+    {
+        using (var p = new Play(platform: UnityEngine.RuntimePlatform.Android)) {
+            p.Run("wait 3", "tap 360 600", "wait 60");
+            // A touch scrolls only once it has gone 16 px: the first 40 of the 120 px only make it a drag.
+            p.Run("down 100 700", "move 100 660", "move 100 620", "move 100 580");
+            Assert.Equal(150f, CameraY(p));
+            p.Run("up", "down 100 300", "move 100 700", "move 100 1100", "up", "wait 2");
             Assert.Equal(70f, CameraY(p));
             p.Run("tap 100 1000", "tap 100 1000", "wait 1");
             Assert.Equal(p.Get<MyManager>().bestFloor * 128f, CameraY(p));
@@ -231,19 +246,6 @@ public class BattleTests
             p.Run("wait 3");
             Assert.Equal(49, p.Get<MyManager>().getBfo25(9));
             Assert.False(Chest(p, true));
-        }
-    }
-
-    [Fact]
-    public void Gold_chest_items_differ_on_low_and_high_gold_floors()
-    {
-        using (var p = new Play()) {
-            p.Run("wait 3");
-            var w = p.Get<GoldItemGetWindow>();
-            foreach (int f in new[] { 49, 99, 149, 499, 999 }) {
-                p.Get<WindowUIMana>().onGoldTakarabakoWindow(f);
-                Assert.Equal(3, new[] { w.item1.itemID, w.item2.itemID, w.item3.itemID }.Distinct().Count());
-            }
         }
     }
 

@@ -71,11 +71,10 @@ public class OptionsServerTests
             Assert.Contains("windowInfo/basakaHP: ?  ?  ?  ?  ?", s);
             Assert.Contains("windowOption/my_id", p.Run("press optionBack/OK", "show"));
             Assert.Contains("windowCredit/credit: Credit", p.Run("press windowOption/Credit", "show"));
-            p.Run("press optionBack/OK", "press windowOption/Houkoku");
-            p.Get<HuguaiHoukokuNet>().houkokuText.text = "floor 3 froze";
+            p.Run("press optionBack/OK", "press windowOption/Houkoku", "type houkokuText 敵が動かない");
             s = p.Run("press houkokuSendButton", "wait 0.5", "show");
             Assert.Contains("yesWindow/setumeiText: 送信しました。ありがとうございました！", s);
-            Assert.Matches("s_id=ID 100001628&.*&s_text=floor 3 froze", srv.Log("HuguaiHoukoku"));
+            Assert.Matches("s_id=ID 100001628&.*&s_text=敵が動かない", srv.Log("HuguaiHoukoku"));
             p.Run("press yesWindow/Yes", "press optionBack/OK", "press optionBack/OK");
             Assert.DoesNotContain("optionBack", p.Run("show"));
         }
@@ -270,8 +269,7 @@ public class OptionsServerTests
     {
         using (var srv = new Server())
         using (var p = new Play(offline: true)) {
-            p.Run("wait 2", "press OptionButton", "press windowOption/Houkoku");
-            p.Get<HuguaiHoukokuNet>().houkokuText.text = "floor 3 froze";
+            p.Run("wait 2", "press OptionButton", "press windowOption/Houkoku", "type houkokuText floor 3 froze");
             string s = p.Run("press houkokuSendButton", "wait 1", "show");
             Assert.Contains("yesWindow/setumeiText: インターネットに接続して", s);
             Assert.Equal(string.Empty, srv.Log("HuguaiHoukoku"));

@@ -17,14 +17,16 @@ public class Play : IDisposable
     public readonly StringBuilder log = new StringBuilder();
     public Runner r;
     readonly bool offline;
+    readonly RuntimePlatform platform;
 
-    public Play(bool offline = false, string data = null)
+    public Play(bool offline = false, string data = null, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
     {
         if (server == null) {
             server = GameServerStandIn.Start(Path.Combine(AppContext.BaseDirectory, "server-settings.txt"), Path.Combine(Path.GetTempPath(), "tower-server-" + Guid.NewGuid().ToString("N")));
             Environment.SetEnvironmentVariable("GAME_SERVER_URL", server.BaseUrl);
         }
         this.offline = offline;
+        this.platform = platform;
         this.data = data ?? Path.Combine(Path.GetTempPath(), "tower-save-" + Guid.NewGuid().ToString("N"));
         Start();
     }
@@ -35,6 +37,7 @@ public class Play : IDisposable
             Engine.PersistentDataPath = data;
             Engine.Language = SystemLanguage.Japanese;
             Engine.Offline = offline;
+            Engine.Platform = platform;
             Engine.RandomSeed = 7;
             Engine.Log = s => log.Append(s).Append('\n');
         });

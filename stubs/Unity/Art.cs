@@ -19,7 +19,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        bool m_Enabled = true;
     }
 
     public sealed class SpriteRenderer : Renderer
@@ -39,7 +38,6 @@ namespace UnityEngine
 
     public sealed class AudioSource : Behaviour
     {
-        AudioClip m_Clip;
         float m_Volume = 1f;
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
 
@@ -49,7 +47,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGB24 = 3 }
 
     public sealed class Texture2D : Object
     {

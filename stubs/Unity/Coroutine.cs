@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's coroutine types (Coroutine, YieldInstruction, WaitForEndOfFrame,
-// WaitForSeconds, CustomYieldInstruction); Engine.Frame resumes them.
+// CustomYieldInstruction); Engine.Frame resumes them.
 // Not rebuilt: no WaitForFixedUpdate, WaitUntil or realtime waits.
 using System.Collections;
 

@@ -78,8 +78,8 @@ namespace UnityEngine
         public static SystemLanguage Language { get { Ensure(); return language; } set { Ensure(); language = value; } }
         public static bool Offline { get { Ensure(); return offline; } set { Ensure(); offline = value; } }
         public static RuntimePlatform Platform { get { Ensure(); return platform; } set { Ensure(); platform = value; } }
-        public static int ScreenWidth { get { Ensure(); return screenWidth; } set { Ensure(); screenWidth = value; } }
-        public static int ScreenHeight { get { Ensure(); return screenHeight; } set { Ensure(); screenHeight = value; } }
+        public static int ScreenWidth { get { Ensure(); return screenWidth; } }
+        public static int ScreenHeight { get { Ensure(); return screenHeight; } }
         public static int? RandomSeed { get { Ensure(); return randomSeed; } set { Ensure(); randomSeed = value; Random.Reseed(); } }
         public static Action<string> Log { get { return log; } set { log = value ?? (s => { }); } }
 
@@ -162,7 +162,7 @@ namespace UnityEngine
 
         // ---- input ----
         public static void MouseDown(float x, float y) { Input.mouse = new Vector3(x, y, 0); Input.held = true; Input.down = true; }
-        public static void MouseMove(float x, float y) { Input.mouse = new Vector3(x, y, 0); }
+        public static void MouseMove(float x, float y) { Input.mouse = new Vector3(x, y, 0); Input.moved = true; }
         public static void MouseUp() { Input.held = false; Input.up = true; }
 
         /// <summary>Sends a pointer event to the handlers of the enabled components on an active object; false if none.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's math value types (Vector2, Vector3, Quaternion, Color, Rect, Mathf, Random).
-// Not rebuilt: only plain arithmetic; Quaternion is stored, never applied.
+// Not rebuilt: only plain arithmetic; Quaternion carries nothing.
 using System;
 
 namespace UnityEngine
@@ -32,7 +32,6 @@ namespace UnityEngine
 
     public struct Quaternion
     {
-        public float x, y, z, w;
         public static Quaternion identity => default;
     }
 
@@ -61,11 +60,9 @@ namespace UnityEngine
         public static float Pow(float f, float p) => (float)Math.Pow(f, p);
         public static float Abs(float f) => Math.Abs(f);
         public static float Min(float a, float b) => a < b ? a : b;
-        public static int Min(int a, int b) => a < b ? a : b;
         public static float Floor(float f) => (float)Math.Floor(f);
         public static int CeilToInt(float f) => (int)Math.Ceiling(f);
         public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
-        public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
         public static float Clamp01(float v) => Clamp(v, 0f, 1f);
     }
 

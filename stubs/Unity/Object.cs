@@ -32,8 +32,8 @@ namespace UnityEngine
 
         public static void Destroy(Object obj) => Engine.QueueDestroy(obj);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, false, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position);
 
         public static T FindObjectOfType<T>() where T : Object
         {
@@ -60,7 +60,7 @@ namespace UnityEngine
     // hierarchy at their counterparts in the clone.
     static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, bool hasParent, Vector3? position, Quaternion? rotation = null)
+        internal static Object Clone(Object original, Vector3? position)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -78,15 +78,7 @@ namespace UnityEngine
                     CopyFields(c, (Component)pair.Value, map);
             root.name = src.name + "(Clone)";
             Transform rt = root.transform;
-            if (hasParent)
-            {
-                rt.SetParentRaw(parent);
-            }
-            else
-            {
-                rt.localPosition = position ?? src.transform.position;
-                
-            }
+            rt.localPosition = position ?? src.transform.position;
             Engine.ActivateTree(root);
             return map[original];
         }

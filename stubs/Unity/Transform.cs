@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Transform and RectTransform.
-// Not rebuilt: rotation is stored only; world = parent world + parent lossyScale * local; no anchors or layout.
+// Not rebuilt: no rotation; world = parent world + parent lossyScale * local; no anchors or layout.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,11 +12,10 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
         [NonSerialized] Vector3 lp;
         [NonSerialized] Vector3 ls = Vector3.one;
-        [NonSerialized] Quaternion lr = Quaternion.identity;
 
         internal Transform() { }
 
-        internal virtual void CopyLocal(Transform t) { lp = t.lp; ls = t.ls; lr = t.lr; }
+        internal virtual void CopyLocal(Transform t) { lp = t.lp; ls = t.ls; }
 
         public Transform parent { get { return parentT; } set { SetParent(value, true); } }
         public void SetParent(Transform p) => SetParent(p, true);
@@ -73,7 +72,6 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
         public Vector3 position
