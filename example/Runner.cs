@@ -131,8 +131,7 @@ public class Runner
 
     string Press(string name)
     {
-        var all = Pressable();
-        var go = all.FirstOrDefault(g => Path(g) == name) ?? all.FirstOrDefault(g => Path(g).EndsWith("/" + name));
+        var go = Find(Pressable(), name);
         if (go == null) return "no button to press: " + name;
         Engine.SendPointer(go, PointerEvent.Down);
         Engine.SendPointer(go, PointerEvent.Up);
@@ -146,12 +145,17 @@ public class Runner
     {
         string[] a = arg.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
         string name = a.Length > 0 ? a[0] : string.Empty;
-        var t = scene.All().OfType<Text>().Where(x => x.gameObject.activeInHierarchy)
-            .FirstOrDefault(x => Path(x.gameObject) == name || Path(x.gameObject).EndsWith("/" + name));
-        if (t == null) return "no text to type into: " + name;
-        t.text = a.Length > 1 ? a[1] : string.Empty;
+        var go = Find(scene.All().OfType<Text>().Select(x => x.gameObject).Where(g => g.activeInHierarchy).ToList(), name);
+        if (go == null) return "no text to type into: " + name;
+        go.GetComponent<Text>().text = a.Length > 1 ? a[1] : string.Empty;
         Engine.Frame(Step);
-        return "typed " + Path(t.gameObject);
+        return "typed " + Path(go);
+    }
+
+    /// <summary>The object whose path is the name, else the first whose path ends with it.</summary>
+    static GameObject Find(List<GameObject> all, string name)
+    {
+        return all.FirstOrDefault(g => Path(g) == name) ?? all.FirstOrDefault(g => Path(g).EndsWith("/" + name));
     }
 
     string Show()
