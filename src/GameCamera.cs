@@ -212,11 +212,11 @@ public class GameCamera : MonoBehaviour
         int num = Random.Range(0, kumoSP.Length);
         if (parentKumoNum == num)
         {
-            num = getKumoSPNum();
+            return getKumoSPNum();
         }
         else if (parentKumoNum2 == num)
         {
-            num = getKumoSPNum();
+            return getKumoSPNum();
         }
         parentKumoNum2 = parentKumoNum;
         parentKumoNum = num;
@@ -686,11 +686,11 @@ public class GameCamera : MonoBehaviour
             transform.position = vg;
 
             float uki = Time.deltaTime;
-            if (uki>1)
+            if (uki>0.25f)
             {
-                uki =1;
+                uki =0.25f;
             }
-            // The speed loses 4 * deltaTime of itself each frame, with deltaTime capped at 1 s. At
+            // The speed loses 4 * deltaTime of itself each frame, with deltaTime capped at 0.25 s. At
             // 60 fps that is about 6.7% per frame, and with a 0.25 s or longer frame it stops at
             // once.
             dy2 -= dy2 *4* uki;

@@ -171,9 +171,9 @@ public class GetTIME : MonoBehaviour {
 			//端末時計取得
 			double nowLocalTime = getNowTime();
 			//前回のネット時間からの経過時間
-			double nowNetTime = nowLocalTime - parentNetTime;
+			double nowNetTime = nowLocalTime - parentLocalTime;
 			//端末時計が過去に戻されていない時
-			if(nowLocalTime > parentNetTime - 45){
+			if(nowLocalTime > parentLocalTime - 45){
 				//経過時間が短くネットに繋がる時は端末時計を使用
 				if(nowNetTime < 90 && Application.internetReachability != NetworkReachability.NotReachable){
 					funcEnd(1, parentNetTime + nowNetTime);

@@ -53,6 +53,7 @@ public class GoogleAdsScript : MonoBehaviour
 					banner1.Refresh();
 				}
 			}else{
+				onBannerDestroy();
 				onBannerStart();
 			}
 		}

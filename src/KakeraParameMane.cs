@@ -180,17 +180,17 @@ public class KakeraParameMane : MonoBehaviour {
         }
         //----
 
+        // Each level becomes the higher of the primary and the backup, so a lost write to one copy
+        // costs no levels; the item's max then caps it.
+        for (int i = 0; i < itemMax; i++) {
+            if (itemIDLVB[i] > itemIDLV[i]) itemIDLV[i] = itemIDLVB[i];
+        }
         int dataCount = dataItem.param.Count;
         for (int i2 = 0; i2 < dataCount; i2++) {
             DataItem.Param p = dataItem.param[i2];
             if (p.max != 0) {
                 if (itemIDLV[i2 + itemCheck] > p.max) itemIDLV[i2 + itemCheck] = p.max;
             }
-        }
-        // Each level becomes the higher of the primary and the backup, so a lost write to one copy
-        // costs no levels.
-        for (int i = 0; i < itemMax; i++) {
-            if (itemIDLVB[i] > itemIDLV[i]) itemIDLV[i] = itemIDLVB[i];
         }
     }
 
@@ -758,12 +758,9 @@ public class KakeraParameMane : MonoBehaviour {
                 int lv = getDataFromItemID(id).lv;
                 if (lv != 0) {
                     int plu = 0;
-                    // Any level of 10 or more also meets the lv >= 5 test, so the second
-                    // assignment replaces the first.
                     if (lv >= 10) {
                         plu = 150 + lv * 8;
-                    }
-                    if (lv >= 5) {
+                    } else if (lv >= 5) {
                         plu = 60 + (lv - 5) * 8;
                     }
                     if (floor < 180 + lv * 36 + plu) {

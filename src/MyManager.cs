@@ -212,14 +212,14 @@ public class MyManager : MonoBehaviour
             save2Mana.setGEI_NotSave(6, bestFloorSum);
         }
 
-        // Keeps the running total from falling below the current floor.
-        if(bestFloor > bestFloorSum)bestFloorSum = bestFloor;
-        
         heroMakeSum = getBfo25(5);
         if(heroMakeSum == -1){
             heroMakeSum = ES2Load.LoadInt(0, "heroMakeSum");
             setSaveBfo25(5, heroMakeSum);
         }
+
+        // Keeps the running total from falling below the current floor (getBfo25 has loaded it).
+        if(bestFloor > bestFloorSum)bestFloorSum = bestFloor;
 
         myONOFF = ES2Load.LoadIntArray(mySyuTimesMax, "mOO");
 		
@@ -343,6 +343,7 @@ public class MyManager : MonoBehaviour
 
         
         timeMy = new float[mySyuTimesMax];
+        myTimes = new int[mySyuTimesMax];
         listSoldierContentManeC.myTimeUpdate(timeMy, myTimeMax);
         
         int tokoMax_1 = heroOkTimes + item33DouziSyoukan;
@@ -582,10 +583,8 @@ public class MyManager : MonoBehaviour
         
         
         if(id>=0){
-            // Each type is capped at 150 live units; the count is raised before the floor checks,
-            // so a return after it still counts the unit.
+            // Each type is capped at 150 live units; the count is raised once the unit is made.
             if(myTimes[id] >= 150)return;
-            myTimes[id]++;
         }
         
         if(floor < 0)return;
@@ -609,6 +608,7 @@ public class MyManager : MonoBehaviour
         }
         
         if(objC == null)return;
+        if(id>=0)myTimes[id]++;
 
         objC.transform.parent = myObjLayer.transform;
 

@@ -35,6 +35,7 @@ public class OptionBackEnable : MonoBehaviour {
 		tex.Apply(false);
 		
 		System.IO.File.WriteAllBytes(save_file_path, tex.EncodeToPNG());
+		Destroy(tex);
 		
         snsFuncC.optionBackObj.SetActive(true);
 		

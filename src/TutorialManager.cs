@@ -120,6 +120,7 @@ public class TutorialManager: MonoBehaviour {
 
     } else {  
       // 消す
+      mode = 0;
       Vector3 p = new Vector3(-9999f,110,0f);
       objRT.position = p;
     }

@@ -129,7 +129,7 @@ public class UIScroll : MonoBehaviour {
 			int i = t.fingerId;
 			// Only finger ids 0 to 2 are tracked, matching the three-slot arrays.
 			if (i > 2) {
-				break;
+				continue;
 			}
 			Vector3 touchPos = t.position;
 			if (t.phase == TouchPhase.Began) {

@@ -31,25 +31,24 @@ public class YesNoWindow : MonoBehaviour {
 	}
 
 	public void onYesFunc(){
+		// The window hides before the callback runs, so a callback may reopen it via setStart.
+		this.gameObject.SetActive (false);
+		if (wallBackOn) {
+			windowUIMana.yesNoWindowClose_wallBackOn ();
+		}
 		//yes delegate
 		if (yes != null) {
 			yes ();
 		}
-		// The callback runs before the window hides; a callback that reopens this window via
-		// setStart is then hidden again.
+	}
+	public void onNoFunc(){
 		this.gameObject.SetActive (false);
 		if (wallBackOn) {
 			windowUIMana.yesNoWindowClose_wallBackOn ();
 		}
-	}
-	public void onNoFunc(){
 		//no delegate
 		if (no != null) {
 			no ();
-		}
-		this.gameObject.SetActive (false);
-		if (wallBackOn) {
-			windowUIMana.yesNoWindowClose_wallBackOn ();
 		}
 	}
 }

@@ -44,10 +44,11 @@ public class YesWindow : MonoBehaviour {
 
 	public void close(){
 		this.gameObject.SetActive (false);
-		// The callback runs once after hiding and is then cleared.
+		// The callback is cleared, then runs once after hiding; it may open this window again with a new one.
 		if (gfunc != null) {
-			gfunc ();
+			Func1 func = gfunc;
 			gfunc = null;
+			func ();
 		}
 	}
 }

@@ -286,7 +286,9 @@ public class BattleTests
             p.Run("wait 1", "tap 360 600");
             Assert.Equal("封印した階には召喚できませ！", Hud(p, "keikokuText"));
             p.Get<MainParameMana>().setCoinP(1000);
-            p.Run("press SoldierButton", "press soldierList/mask/contentView/row(Clone)#0/buttonLVUP", "press ListCloseButton", "wait 10");
+            p.Run("press SoldierButton", "press soldierList/mask/contentView/row(Clone)#0/buttonLVUP", "press ListCloseButton");
+            // The first soldier, as it appears (it climbs on from there).
+            for (int i = 0; i < 40 && !Units(p).Any(m => m.myID >= 0); i++) p.Run("wait 0.25");
             var soldier = Units(p).First(m => m.myID >= 0);
             Assert.Equal(min, soldier.currentFloorNum);
             Assert.InRange(soldier.transform.position.y, min * 128f, min * 128f + 128);

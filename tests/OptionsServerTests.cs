@@ -89,6 +89,13 @@ public class OptionsServerTests
             Assert.Contains("s_mid=100001&", srv.Log("PlayerMIDWrite1"));
             Assert.Contains("s_floor=1&", srv.Log("RankS1Write"));
             Assert.Contains("s_mid=100001&s_use=0&s_buy=0", srv.Log("ShopWrite"));
+            // After a restart the best floor reached also stands as the best over all worlds.
+            p.Run("tap 360 600", "wait 30");
+            int best = p.Get<MyManager>().bestFloor;
+            Assert.True(best > 1);
+            p.Restart();
+            p.Run("wait 2");
+            Assert.Contains("s_floor=" + best + "&s_sum=" + best + "\n", srv.Log("RankS1Write"));
         }
     }
 
@@ -102,6 +109,12 @@ public class OptionsServerTests
             string log = p.log.ToString();
             Assert.True(log.Contains("[ads] NendAdBanner") || log.Contains("[ads] GoogleMobileAd.CreateAdBanner"), log);
             Assert.Contains("[ads] NendAdNative loaded and shown", log);
+        }
+        // Offline (English: the Google banner) each retry destroys the banner that failed before it makes a new one.
+        using (var p = new Play(offline: true, language: SystemLanguage.English)) {
+            string log = p.Run("wait 50") + p.log;
+            Assert.Contains("[ads] GoogleMobileAd.CreateAdBanner 3 ", log);
+            Assert.Contains("[ads] GoogleMobileAd.DestroyBanner 2\n[ads] GoogleMobileAd.CreateAdBanner 3 ", log);
         }
     }
 

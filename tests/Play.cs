@@ -7,7 +7,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// A game started as example/ starts it, on a fresh save folder, Japanese, with a fixed seed and the server
+/// A game started as example/ starts it, on a fresh save folder, Japanese unless told, with a fixed seed and the server
 /// stand-in; what the engine logs is kept in <see cref="log"/>.
 /// </summary>
 public class Play : IDisposable
@@ -18,8 +18,9 @@ public class Play : IDisposable
     public Runner r;
     readonly bool offline;
     readonly RuntimePlatform platform;
+    readonly SystemLanguage language;
 
-    public Play(bool offline = false, string data = null, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+    public Play(bool offline = false, string data = null, RuntimePlatform platform = RuntimePlatform.LinuxPlayer, SystemLanguage language = SystemLanguage.Japanese)
     {
         if (server == null) {
             server = GameServerStandIn.Start(Path.Combine(AppContext.BaseDirectory, "server-settings.txt"), Path.Combine(Path.GetTempPath(), "tower-server-" + Guid.NewGuid().ToString("N")));
@@ -27,6 +28,7 @@ public class Play : IDisposable
         }
         this.offline = offline;
         this.platform = platform;
+        this.language = language;
         this.data = data ?? Path.Combine(Path.GetTempPath(), "tower-save-" + Guid.NewGuid().ToString("N"));
         Start();
     }
@@ -35,7 +37,7 @@ public class Play : IDisposable
     {
         r = Runner.Start(() => {
             Engine.PersistentDataPath = data;
-            Engine.Language = SystemLanguage.Japanese;
+            Engine.Language = language;
             Engine.Offline = offline;
             Engine.Platform = platform;
             Engine.RandomSeed = 7;

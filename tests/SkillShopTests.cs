@@ -61,7 +61,11 @@ public class SkillShopTests
     {
         using (var p = new Play()) {
             ToShop(p);
-            string s = p.Run("press ShopButton") + HeroList(p);
+            // A soldier type hired and on the field when the world is left.
+            p.Get<MainParameMana>().setCoinP(15);
+            p.Run("press ShopButton", "press SoldierButton", "press soldierList/mask/contentView/row(Clone)#0/buttonLVUP", "press ListCloseButton");
+            Assert.True(Soldiers(p, "wait 8") > 0);
+            string s = HeroList(p);
             Assert.DoesNotContain("HUD/BestFloor: 1\n", s);
             string coinAfter = Line(s, Hero + "5/textAtai").Split(": ").Last();
             s = p.Run("press " + Hero + "5/buttonLVUP", "show");
@@ -72,6 +76,9 @@ public class SkillShopTests
             Assert.Contains("HUD/BestFloor: 1", s);
             Assert.Contains("HUD/Coin: " + coinAfter + "\n", s);
             Assert.Contains(Hero + "5/textGenzai: 別世界 : 1 |", s);
+            // The soldiers left behind no longer count against their type's limit of 150.
+            var myTimes = (int[])typeof(MyManager).GetField("myTimes", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(p.Get<MyManager>());
+            Assert.Equal(Soldiers(p), myTimes.Sum());
             s = p.Run("press ListCloseButton", "press OptionButton", "press Info", "wait 1", "show");
             Assert.EndsWith("\n1", Line(s, "windowInfoAnsText").Split(": ").Last().Replace(" | ", "\n").TrimEnd());
         }
