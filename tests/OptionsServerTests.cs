@@ -112,7 +112,8 @@ public class OptionsServerTests
         }
         // Offline (English: the Google banner) each retry destroys the banner that failed before it makes a new one.
         using (var p = new Play(offline: true, language: SystemLanguage.English)) {
-            string log = p.Run("wait 50") + p.log;
+            p.Run("wait 50");
+            string log = p.log.ToString();
             Assert.Contains("[ads] GoogleMobileAd.CreateAdBanner 3 ", log);
             Assert.Contains("[ads] GoogleMobileAd.DestroyBanner 2\n[ads] GoogleMobileAd.CreateAdBanner 3 ", log);
         }
