@@ -189,7 +189,6 @@ public class GoldItemGetWindow : MonoBehaviour {
 		if (id == 23) return false; // どく
 		if (id == 25) return false; // 回復
 		if (id == 26) return false; // 毒耐性
-		if (id == 25) return false; // 回復
 		if (id == 39) return false; // ぶき屋リセット
 		if (id == 40) return false; // 道具屋リセット
 		if (id == 44) return false; // 賢者

@@ -164,7 +164,7 @@ public class InfoWindow : MonoBehaviour {
         if (itemNumMax > indMaxF) itemNumMax = indMaxF;
         for (int i = 0; i < itemNumMax; i++)
         {
-            GameObject temp = Instantiate(baseObj, Vector3.one, Quaternion.identity) as GameObject;
+            GameObject temp = Instantiate(baseObj, Vector3.one, Quaternion.identity);
             temp.transform.SetParent(baseObj.transform.parent);
             temp.transform.localScale = Vector3.one;
             // Cells sit 68.55 apart across 11 columns, and rows step down by pos.

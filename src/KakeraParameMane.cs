@@ -186,10 +186,10 @@ public class KakeraParameMane : MonoBehaviour {
             if (itemIDLVB[i] > itemIDLV[i]) itemIDLV[i] = itemIDLVB[i];
         }
         int dataCount = dataItem.param.Count;
-        for (int i2 = 0; i2 < dataCount; i2++) {
-            DataItem.Param p = dataItem.param[i2];
+        for (int i = 0; i < dataCount; i++) {
+            DataItem.Param p = dataItem.param[i];
             if (p.max != 0) {
-                if (itemIDLV[i2 + itemCheck] > p.max) itemIDLV[i2 + itemCheck] = p.max;
+                if (itemIDLV[i + itemCheck] > p.max) itemIDLV[i + itemCheck] = p.max;
             }
         }
     }
@@ -363,8 +363,7 @@ public class KakeraParameMane : MonoBehaviour {
                 max += itemIDLV[i];
             }
         }
-        int l = myManaC.getBfo25(2);
-        max += l;
+        max += myManaC.getBfo25(2);
 
         return max;
     }
@@ -484,12 +483,12 @@ public class KakeraParameMane : MonoBehaviour {
     /// + 1.5 * 3 = 6.5.
     /// </summary>
     public int[] getItemRankID() {
-        int num = dataItem.param.Count;
-        int[] itemRank = new int[num];
-        float[] itemRankF = new float[num];
+        int dataCount = dataItem.param.Count;
+        int[] itemRank = new int[dataCount];
+        float[] itemRankF = new float[dataCount];
         float maxTablo = 0;
         int lvMax = 0;
-        for (int i = 0; i < num; i++) {
+        for (int i = 0; i < dataCount; i++) {
             int lv = itemIDLV[i + itemCheck];
             DataItem.Param p = dataItem.param[i];
             if (p.max <= lv && p.max != 0) {
@@ -507,8 +506,8 @@ public class KakeraParameMane : MonoBehaviour {
         }
         // A swap sort over all pairs, O(n²). The equal-weight order is not guaranteed to be
         // stable.
-        for (int a = 0; a < num; a++) {
-            for (int b = a; b < num; b++) {
+        for (int a = 0; a < dataCount; a++) {
+            for (int b = a; b < dataCount; b++) {
                 if (itemRankF[a] > itemRankF[b]) {
                     float c = itemRankF[b];
                     itemRankF[b] = itemRankF[a];
@@ -594,7 +593,7 @@ public class KakeraParameMane : MonoBehaviour {
             return getDataFromItemID(kakusa);
         }
 
-        int num = dataItem.param.Count;
+        int dataCount = dataItem.param.Count;
         // Past floor 200 there is a 1% chance of treating the floor as 9999, which removes the
         // floor gates below.
         if (floor > 200) {
@@ -609,10 +608,10 @@ public class KakeraParameMane : MonoBehaviour {
             Debug.Log("error");
         }
         // fF caps how far into the sorted list the pick can reach. Example: floor 500 gives 0.4
-        // plus up to 0.05. The cap of 0.999 keeps kaku below num.
+        // plus up to 0.05. The cap of 0.999 keeps kaku below dataCount.
         float fF = floor * 0.0008f + UnityEngine.Random.Range(0.0f, 0.05f);
         if (fF > 0.999f) fF = 0.999f;
-        int kaku = tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF));
+        int kaku = tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF));
         int id = idnum[kaku];
         if (id == 36 && mainC.mainParaMana.resetTimes == 0) id = 2;
         if (id == 1 || id == 2) {
@@ -654,26 +653,26 @@ public class KakeraParameMane : MonoBehaviour {
                (lv >= 2 && UnityEngine.Random.Range(0.0f, 1.0f) > 0.5f + floor * 0.0001f)
                ) {
                     // A reroll can land on a gated item again. Only item 26 is guarded here, and
-                    // it is checked again at 770.
-                    id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.94f))];
+                    // it is checked again below.
+                    id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.94f))];
                     if (id == 26) id = 2;
                 }
             } else if (id == 36) {
                 if ((floor + 1) % 50 == 0 && (UnityEngine.Random.Range(0.0f, 1.0f) < 0.2f) ||
                     floor > 500) {
-                    id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.94f))];
+                    id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.94f))];
                 }
             }
 
             if (id == 47) {
                 int lv4 = getDataFromItemID(25).lv;
                 if (lv4 <= 2) {
-                    id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
+                    id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
                     if (id == 47) id = 2;
                 } else {
                     int lv = getDataFromItemID(id).lv;
                     if ((floor + 1) % 50 != 0 || (floor < 110 + 7 * lv - lv4 * 5 && UnityEngine.Random.Range(0.0f, 1.0f) < 0.98f - lv4 * 0.005f)) {
-                        id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
+                        id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
                         if (id == 47) id = 2;
                     }
                 }
@@ -838,14 +837,14 @@ public class KakeraParameMane : MonoBehaviour {
                     if (UnityEngine.Random.Range(0.0f, 1.0f) <= 0.75f) {
                         id = 29;
                     }
-                    else id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
+                    else id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
                 }
             } else if (id == 2) {
                 if ((floor + 1) % 50 == 0 && floor >= 499) {
                     if (UnityEngine.Random.Range(0.0f, 1.0f) <= 0.75f) {
                         id = 30;
                     }
-                    else id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
+                    else id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.7f))];
                 }
             }
 
@@ -856,7 +855,7 @@ public class KakeraParameMane : MonoBehaviour {
                 (lv <= 1 && floor < 1100) ||
                 (lv >= 2 && floor < 1500)
                 ) {
-                    id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.8f))];
+                    id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.8f))];
                 }
             }
 
@@ -864,7 +863,7 @@ public class KakeraParameMane : MonoBehaviour {
             // until it gets another id.
             if (id == 46) {
                 while(true) {
-                    id = idnum[tempLvmaxTimes + (int)((num - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.5f))];
+                    id = idnum[tempLvmaxTimes + (int)((dataCount - tempLvmaxTimes) * UnityEngine.Random.Range(0.0f, fF * 0.5f))];
                     if (id != 46) break;
                 }
             }

@@ -189,7 +189,7 @@ public class KuesutoMana : MonoBehaviour {
 			t = 0;
 		}
 		kuestWindowC.numTimeText.text = (t / 60) + ":" + (t % 60).ToString ("00");
-		for (int i = 0; i < 2; i++) {
+		for (int i = 0; i < kuestHousyu.Length; i++) {
 			bool on = kuestHousyu [i] != 0;
 			kuestWindowC.getNum [i].text = "x" + kuestHousyu [i];
 			kuestWindowC.getNum [i].gameObject.SetActive (on);

@@ -118,7 +118,7 @@ public class ListHeroContentMane : ExtendsListContentMane {
 		hlc.textZyouken.text = string.Empty;
 		// 別世界へ行った回数と、行った後のコイン（アイテム36）
 		hlc.textGenzai.text = L.g ("別世界") + " : " + mpm.resetTimes + "\n" + L.g ("コイン");
-		hlc.textAtai.text = L.Tani (System.Math.Floor ((double)mpm.kakeraParaMana.getPara (36, 0)));
+		hlc.textAtai.text = L.Tani (System.Math.Floor (mpm.kakeraParaMana.getPara (36, 0)));
 		hlc.textLvUpTitle.text = L.g ("別世界へ");
 		hlc.textCost.text = string.Empty;
 		hlc.buttonLVUP.interactable = true;
