@@ -183,8 +183,7 @@ public class MyManager : MonoBehaviour
         item33DouziSyoukan = (int)kakeraParaMana.getPara(33, 0);
 
         // Item values are percentages, so for example 25 becomes a 0.25 chance.
-        float mazinKakuritu_ = kakeraParaMana.getPara(40, 0) * 0.01f;
-        mazinKakuritu = mazinKakuritu_;
+        mazinKakuritu = kakeraParaMana.getPara(40, 0) * 0.01f;
         
         item41MazinMukouDame = (int)kakeraParaMana.getPara(41, 0);
 
@@ -269,8 +268,7 @@ public class MyManager : MonoBehaviour
         int okTimeMax_ = myObjLayer.transform.childCount;
         if(okTimeMax_ > 220)okTimeMax_ = 220;
 		
-        double num = (okTimeMax_ * (5) );
-        double[] saveArr = new double[(int)num + 1];
+        double[] saveArr = new double[okTimeMax_ * 5 + 1];
 		
 		saveArr[0] = okTimeMax_;
 		
@@ -288,7 +286,7 @@ public class MyManager : MonoBehaviour
                 saveArr[1 + i + okTimeMax_ * 2] = child_my.atk;
                 
                 // Pulls x back by ten units against the facing direction.
-                saveArr[1 + i + okTimeMax_ * 3] = (double)(child.position.x - child_my.muki * 10f);
+                saveArr[1 + i + okTimeMax_ * 3] = child.position.x - child_my.muki * 10f;
                 
                 // The floor number is saved as a y coordinate, with 128 world units per floor.
                 saveArr[1 + i + okTimeMax_ * 4] = child_my.currentFloorNum * 128f;
@@ -346,10 +344,10 @@ public class MyManager : MonoBehaviour
         myTimes = new int[mySyuTimesMax];
         listSoldierContentManeC.myTimeUpdate(timeMy, myTimeMax);
         
-        int tokoMax_1 = heroOkTimes + item33DouziSyoukan;
-        if(skillHeroMutekiOn)tokoMax_1 += skillHeroMutekiZoukaDouzisyoukansu;
+        int tokoMax = heroOkTimes + item33DouziSyoukan;
+        if(skillHeroMutekiOn)tokoMax += skillHeroMutekiZoukaDouzisyoukansu;
         
-        MainUIC.setHeroTimes(heroTimes, tokoMax_1);
+        MainUIC.setHeroTimes(heroTimes, tokoMax);
         MainUIC.setSoldierTimes(myObjLayer.transform.childCount - heroTimes);
     }
     /// <summary>
@@ -367,11 +365,11 @@ public class MyManager : MonoBehaviour
 
             heroTimes--;
             
-            int tokoMax_1 = heroOkTimes + item33DouziSyoukan;
+            int tokoMax = heroOkTimes + item33DouziSyoukan;
             
-            if(skillHeroMutekiOn)tokoMax_1 += skillHeroMutekiZoukaDouzisyoukansu;
+            if(skillHeroMutekiOn)tokoMax += skillHeroMutekiZoukaDouzisyoukansu;
             
-            MainUIC.setHeroTimes(heroTimes, tokoMax_1);
+            MainUIC.setHeroTimes(heroTimes, tokoMax);
         }else{
             if(myid >= 0)myTimes[myid]--;
             // The dead unit has already been moved off myObjLayer, so this count leaves it out.
@@ -425,11 +423,11 @@ public class MyManager : MonoBehaviour
 
     public void setHeroOkTimes(int t){
         heroOkTimes = t;
-        int tokoMax_1 = heroOkTimes + item33DouziSyoukan;
+        int tokoMax = heroOkTimes + item33DouziSyoukan;
         
-        if(skillHeroMutekiOn)tokoMax_1 += skillHeroMutekiZoukaDouzisyoukansu;
+        if(skillHeroMutekiOn)tokoMax += skillHeroMutekiZoukaDouzisyoukansu;
         
-        MainUIC.setHeroTimes(heroTimes, tokoMax_1);
+        MainUIC.setHeroTimes(heroTimes, tokoMax);
     }
     public void setBerserkerKakuritu(float t){
         berserkerKakuritu = t;
@@ -594,7 +592,7 @@ public class MyManager : MonoBehaviour
         My objC = null;
         for(int i = 0; i < 2500; i++){
             if(poolMyC[i] == null){
-                GameObject obj_ = Instantiate(PMy, mPos, Quaternion.identity)as GameObject;
+                GameObject obj_ = Instantiate(PMy, mPos, Quaternion.identity);
                 obj_.name = "my";
                 poolMyC[i] = objC = obj_.GetComponent<My>();
                 
@@ -692,7 +690,7 @@ public class MyManager : MonoBehaviour
         
         for(int i = 0; i < 2750; i++){
             if(poolMyC[i] == null){
-                GameObject obj_ = Instantiate(PMy, mPos, Quaternion.identity)as GameObject;
+                GameObject obj_ = Instantiate(PMy, mPos, Quaternion.identity);
                 obj_.name = "my";
                 poolMyC[i] = objC = obj_.GetComponent<My>();
                 
@@ -783,7 +781,7 @@ public class MyManager : MonoBehaviour
         
         for(int i = 0; i < 2800; i++){
             if(poolMyC[i] == null){
-                GameObject obj_ = Instantiate(PMy, mPos, Quaternion.identity)as GameObject;
+                GameObject obj_ = Instantiate(PMy, mPos, Quaternion.identity);
                 obj_.name = "my";
                 poolMyC[i] = objC = obj_.GetComponent<My>();
                 break;
