@@ -108,8 +108,8 @@ public class AdsMana : MonoBehaviour
 			aiShow();
 		}
 		
-		int a = baGogl + baApbn + baNend;
-		int t = Random.Range(0, a);
+		int baSum = baGogl + baApbn + baNend;
+		int t = Random.Range(0, baSum);
 		if (t < baGogl || banaerGoogleKyousei) {
 			googleAdsC.onBannerStart();
 			Destroy(appbankaner);
@@ -201,11 +201,11 @@ public class AdsMana : MonoBehaviour
 	{
 		if (!startOn) {
 			//wait
-			float aa = Time.deltaTime;
-			if (aa > 0.2f) {
-				aa = 0.2f;
+			float deltaTime = Time.deltaTime;
+			if (deltaTime > 0.2f) {
+				deltaTime = 0.2f;
 			}
-			loadTime += aa;
+			loadTime += deltaTime;
 			if (loadTime > 10.0f || (serverInfoOn && setTabletOn) ) {
 				startFunc();
 			}

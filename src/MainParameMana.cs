@@ -149,7 +149,7 @@ public class MainParameMana : MonoBehaviour
     /// </summary>
     public void setPto15Save(int set, double num)
     {
-        // This writes into the cached array only. setPto15Save also writes "pto" and starts the
+        // This writes into the cached array, then saves "pto" and starts the
         // backup sync.
         pto15[set] = num;
         ES2Load.Save(pto15, "pto");
@@ -185,7 +185,7 @@ public class MainParameMana : MonoBehaviour
         for (int a = 1; a < versionStr.Length; a++)
         {
             string addVer = versionStr[a].Replace(".", string.Empty);
-            if (addVer == string.Empty) { break; };
+            if (addVer == string.Empty) { break; }
             outstr += "," + addVer;
         }
         return outstr;
@@ -436,8 +436,7 @@ public class MainParameMana : MonoBehaviour
     /// <returns></returns>
     private int getSaveBfo25_4()
     {
-        int crystal = mainC.myMana.getBfo25(4);
-        return crystal;
+        return mainC.myMana.getBfo25(4);
     }
 
     /// <summary>
@@ -615,14 +614,14 @@ public class MainParameMana : MonoBehaviour
         double nowTime = getNowTime();
         double Sa = nowTime - sendTime;
         // With no save time recorded, the elapsed time counts as 0.
-        if (sendTime == 0) { Sa = 0; };
+        if (sendTime == 0) { Sa = 0; }
         //二つ目の判定・親との時間の差をチェック
         if (netStartTime > 0)
         {
             double nowPlatTime = nowTime - netStartTime;
             // If the server start time is more than 9000 seconds away from the local clock, the
             // elapsed time is discarded.
-            if (nowPlatTime <= -9000f || nowPlatTime >= 9000f) { Sa = 0; };//誤差９０００秒以上であればSaをリセット
+            if (nowPlatTime <= -9000f || nowPlatTime >= 9000f) { Sa = 0; }//誤差９０００秒以上であればSaをリセット
         }
 
         // Every call resets the reference time, so elapsed time is counted only once.
@@ -640,8 +639,7 @@ public class MainParameMana : MonoBehaviour
     /// <returns></returns>
     public int getKidouTimes()
     {
-        int kidouTimes = (int)getPto15(6);
-        return kidouTimes;
+        return (int)getPto15(6);
     }
 
     #endregion
@@ -654,8 +652,8 @@ public class MainParameMana : MonoBehaviour
         // Whole UTC days since 1970. The bonus button shows when today is later than the last
         // claimed day in slot 14.
         int today = (int)(nowTime / 86400);
-        int KiyakuTimes = (int)getPto15(14);
-        if (today > KiyakuTimes) {
+        int lastDay = (int)getPto15(14);
+        if (today > lastDay) {
             mainGaUIC.roguinBounasButtonOnEneable();
         }
     }
@@ -1013,7 +1011,7 @@ public class MainParameMana : MonoBehaviour
     {
         // A new run starts with the floored value of parameter 36 as coin. Lifetime coin and play
         // time move into the carried totals.
-        coin = System.Math.Floor((double)kakeraParaMana.getPara(36, 0));
+        coin = System.Math.Floor(kakeraParaMana.getPara(36, 0));
         mainGaUIC.setCoin(coin);
         coinRuikeiSum += coinRuikei;
         coinRuikei = 0;

@@ -71,8 +71,8 @@ public class MovieADManager : MonoBehaviour
 			if (dougaGetWindowCheckTime > dougaGetWindowCheckTimeMax) {
 				dougaGetWindowCheckTime = 0;
 				dougaGetWindowCheckTimeMax += dougaGetWindowCheckTimeMax;//2倍ずつ
-				bool aaa = adsMana.dougaHousyu(false);
-				if (aaa) {
+				bool housyuOk = adsMana.dougaHousyu(false);
+				if (housyuOk) {
 					movieOneKakutoku = true;
 				}
 			}
@@ -185,13 +185,13 @@ public class MovieADManager : MonoBehaviour
 	
 	public void movieSaiseiEndOk () {
 		movieSaiseiOk(false);
-		bool aaa = adsMana.dougaHousyu(true);
+		bool housyuOk = adsMana.dougaHousyu(true);
 		
 		showFieldOn = false;
 		showFieldTimes = 0;
 		kaitenHosei();
 		
-		if (aaa) {
+		if (housyuOk) {
 			movieOneKakutoku = true;
 		}
 	}

@@ -26,11 +26,11 @@ public class UnityAdsScript : MonoBehaviour
 	}
 	
 	public bool getIsReady () {
-		bool aaa = Advertisement.IsReady(zoneID);
-		if (!aaa) {
+		bool isReady = Advertisement.IsReady(zoneID);
+		if (!isReady) {
 			initIDFunc();
 		}
-		return aaa;
+		return isReady;
 	}
 	
 	public void showFunc () {
