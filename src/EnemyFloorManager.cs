@@ -91,8 +91,8 @@ public class EnemyFloorManager : MonoBehaviour
 
         //すでに届いている金の宝箱は MainGameUI.gameStart2 が出す
         int nf = mainC.myMana.getBfo25(9);
-        int v1 = getEnemyDropGoldItemNextFloor(nf);
-        if (getGoldItemBestSumFloor >= v1) goldTuutiFloor = v1;
+        int nextGoldFloor = getEnemyDropGoldItemNextFloor(nf);
+        if (getGoldItemBestSumFloor >= nextGoldFloor) goldTuutiFloor = nextGoldFloor;
 
         updateActiveFloorMinAutoSet();
     }
@@ -481,10 +481,10 @@ public class EnemyFloorManager : MonoBehaviour
         if (started)
         {
             int nf = mainC.myMana.getBfo25(9);
-            int v1 = getEnemyDropGoldItemNextFloor(nf);
-            if (getGoldItemBestSumFloor >= v1 && nf != v1 && goldTuutiFloor != v1)
+            int nextGoldFloor = getEnemyDropGoldItemNextFloor(nf);
+            if (getGoldItemBestSumFloor >= nextGoldFloor && nf != nextGoldFloor && goldTuutiFloor != nextGoldFloor)
             {
-                goldTuutiFloor = v1;
+                goldTuutiFloor = nextGoldFloor;
                 mainC.mainParaMana.setNotGetGlodItem();
             }
         }

@@ -209,26 +209,25 @@ public class GameCamera : MonoBehaviour
     /// </summary>
     int getKumoSPNum()
     {
-        int num = Random.Range(0, kumoSP.Length);
-        if (parentKumoNum == num)
+        int kumoSPNum = Random.Range(0, kumoSP.Length);
+        if (parentKumoNum == kumoSPNum)
         {
             return getKumoSPNum();
         }
-        else if (parentKumoNum2 == num)
+        else if (parentKumoNum2 == kumoSPNum)
         {
             return getKumoSPNum();
         }
         parentKumoNum2 = parentKumoNum;
-        parentKumoNum = num;
-        return num;
+        parentKumoNum = kumoSPNum;
+        return kumoSPNum;
     }
 
 
     //暗転()
     public void save()
     {
-        float ca = transform.position.y;
-        mainParaManaC.setPto15notSave(13, ca);
+        mainParaManaC.setPto15notSave(13, transform.position.y);
     }
 
     /// <summary>
@@ -253,12 +252,8 @@ public class GameCamera : MonoBehaviour
         resetAnimeTime = 0;
         Color c = startAnimeSP.color;
         c.r = c.g = c.b = c.a = 1;
-        SpriteRenderer girudoB = girudoBousiSR;
-        {
-            Color c2 = c;
-            startAnimeSP.color = c2;
-            girudoB.color = c2;
-        }
+        startAnimeSP.color = c;
+        girudoBousiSR.color = c;
 
         if (resetAnimeKuesutoOn)
         {
@@ -912,15 +907,13 @@ public class GameCamera : MonoBehaviour
         // view and scaled by 1260 / UI height.
         float safeAreaHeiti = 1260f / mainUIRT.sizeDelta.y;
         float underLimit = gameCamera.ViewportToWorldPoint(Vector3.zero).y;
-        float limitX = -5f * safeAreaHeiti + underLimit;
-        return limitX;
+        return -5f * safeAreaHeiti + underLimit;
     }
     public float item_mahounoRanpu_y2()
     {
         float safeAreaHeiti = 1260f / mainUIRT.sizeDelta.y;
         float underLimit = gameCamera.ViewportToWorldPoint(Vector3.zero).y;
-        float limitX = 58f * safeAreaHeiti + underLimit;
-        return limitX;
+        return 58f * safeAreaHeiti + underLimit;
     }
 
 

@@ -49,7 +49,7 @@ public class MainGame : MonoBehaviour
 	// Use this for initialization
 	void Start ()
 	{
-		Screen.sleepTimeout = -1;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		// Blocks any save during the first 5 seconds so an OnDisable or pause before gameStart
 		// cannot write uninitialised state.
 		savealltime = 5;
@@ -60,8 +60,8 @@ public class MainGame : MonoBehaviour
 		myMana.kakeraParaMana.gameStart ();
 
 		enemyFloorMana.gameStart ();
-		// Order matters: myMana.gameStart must come after enemyFloorMana.gameStart, as the
-		// existing note says it is used by the wind mana.
+		// Order matters: myMana.gameStart must come after enemyFloorMana.gameStart, as it is
+		// used by the wind mana.
 		myMana.gameStart ();//これより先にこれない、風のマナで使っている
 
 		zikkouSkillManeC.gameStart ();
@@ -494,9 +494,9 @@ public class MainGame : MonoBehaviour
 		if (fieldYmax > mPos.y) {
 			return false;
 		}
-		float fieldYMin = 361 * (baiInt * 1.14f - 0.14f) + fieldYmin;
+		float border = 361 * (baiInt * 1.14f - 0.14f) + fieldYmin;
 		// Above the list area, or while the list is hidden, the tap counts as a field tap.
-		if (fieldYMin < mPos.y || !mainUIC.mainList.activeInHierarchy) {
+		if (border < mPos.y || !mainUIC.mainList.activeInHierarchy) {
 			return true;
 		}
 
@@ -515,8 +515,8 @@ public class MainGame : MonoBehaviour
 		if (fieldYmax > mPos.y) {
 			return false;
 		}
-		float fieldYMin = 361 * (baiInt * 1.14f - 0.14f) + fieldYmin;
-		if (fieldYMin >= mPos.y) {
+		float border = 361 * (baiInt * 1.14f - 0.14f) + fieldYmin;
+		if (border >= mPos.y) {
 			return true;
 		}
 		

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class SE : MonoBehaviour {
 	public AudioSource sound;			//AudioSource
-	public static SE tes;				//static
+	public static SE instance;				//static
 	public AudioClip seSyoukan;			//召喚
 	public AudioClip seOk;				//ok
 	public AudioClip seBuy;				//buy
@@ -20,9 +20,9 @@ public class SE : MonoBehaviour {
 	float bgmTime;//bgmタイム
 	// Use this for initialization
 	void Start () {
-		// tes is set in Start, so calling ok() or buy() before this object's Start has run finds
-		// tes null.
-		tes = this;
+		// instance is set in Start, so calling ok() or buy() before this object's Start has run finds
+		// instance null.
+		instance = this;
 	}
 	//召喚
 	public void syoukan(){
@@ -30,11 +30,11 @@ public class SE : MonoBehaviour {
 	}
 	//ok
 	public static void ok (){
-		tes.sound.PlayOneShot(tes.seOk);
+		instance.sound.PlayOneShot(instance.seOk);
 	}
 	//buy
 	public static void buy(){
-		tes.sound.PlayOneShot(tes.seBuy);
+		instance.sound.PlayOneShot(instance.seBuy);
 	}
 	//begin（げーむスタート）
 	public void touZouka(){

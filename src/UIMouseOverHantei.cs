@@ -5,7 +5,7 @@ public class UIMouseOverHantei : MonoBehaviour {
 	public RectTransform rt;
 	public static RectTransform strt;
 
-	public static UIMouseOverHantei instant;
+	public static UIMouseOverHantei instance;
 
 
 	void Start () {
@@ -17,13 +17,13 @@ public class UIMouseOverHantei : MonoBehaviour {
 	}
 
 	void OnEnable(){
-		// The last enabled instance wins; disabling it clears instant but leaves strt set.
-		instant = this;  
+		// The last enabled instance wins; disabling it clears instance but leaves strt set.
+		instance = this;  
 		strt = rt;
 	}
 
 	void OnDisable(){
-		instant = null;
+		instance = null;
 	}
 
 	/// <summary>
@@ -32,7 +32,7 @@ public class UIMouseOverHantei : MonoBehaviour {
 	/// returns false while no instance is enabled.
 	/// </summary>
 	public static bool IsMouseOver(Vector3 mPos) {     
-		if (instant == null) {
+		if (instance == null) {
 			return false;
 		}
 		mPos -= strt.position;

@@ -50,7 +50,7 @@ public class UIScroll : MonoBehaviour {
 
 		maskH = maskRT.rect.height;
 
-		// Two extra rows beyond the visible count cover partially shown rows while recycling; a
+		// Three extra rows beyond the visible count cover partially shown rows while recycling; a
 		// 600 mask with 120 spacing gives 5+3 = 8 rows.
 		makeListTimes = (int)(maskH / contentSpaceH) + 3;
 
@@ -59,7 +59,7 @@ public class UIScroll : MonoBehaviour {
 		realContentListID = new int[makeListTimes];
 
 		for (int i = 0; i < makeListTimes; i++) {
-			GameObject c = Instantiate (content, Vector3.zero, Quaternion.identity)as GameObject;
+			GameObject c = Instantiate (content, Vector3.zero, Quaternion.identity);
 			c.transform.SetParent (contentView.transform);
 			c.transform.localPosition = new Vector3 (0, -i * contentSpaceH, 0);
 			c.transform.localScale = Vector3.one;
@@ -120,7 +120,7 @@ public class UIScroll : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		titt += Time.deltaTime;
-		bool xo = false;
+		bool dragOn = false;
 		float cm = 0;
 		float cp = 0;
 
@@ -158,7 +158,7 @@ public class UIScroll : MonoBehaviour {
 							}
 						}
 						tMousePos [i] = touchPos;
-						xo = true;
+						dragOn = true;
 					}
 				}
 			}
@@ -184,7 +184,7 @@ public class UIScroll : MonoBehaviour {
 						cm = contentH;
 					}
 					tMousePos [0] = mouse;
-					xo = true;
+					dragOn = true;
 				}
 			}
 
@@ -192,7 +192,7 @@ public class UIScroll : MonoBehaviour {
 
 
 
-		if (xo) {//長押しされているとき
+		if (dragOn) {//長押しされているとき
 			Vector3 f =contentViewRT.transform.position;
 			f.y -=(cm+cp);
 			 contentViewRT.transform.position = f;
@@ -301,7 +301,7 @@ public class UIScroll : MonoBehaviour {
 	}
 	//ボタンのイベントと連携
 	public void buttonEnter(int t){
-		mouseOver = true;;
+		mouseOver = true;
 	}
 	public void buttonExit(int t){
 		mouseOver = false;

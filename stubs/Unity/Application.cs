@@ -38,6 +38,11 @@ namespace UnityEngine
         }
     }
 
+    public static class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+    }
+
     public sealed class SystemInfo
     {
         public static string deviceModel => "Stand-in device";
