@@ -90,12 +90,12 @@ public class MainGameUI : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        var d1 = SystemInfo.deviceModel;
+        var deviceModel = SystemInfo.deviceModel;
         // These device models get the top buttons moved down 54 units; the shift is kept in
         // tMBUIRTposZureY so other code can read it.
-        if (d1.IndexOf("SM-N920") != -1
-        || d1.IndexOf("SM-G928") != -1 || d1.IndexOf("SM-G935") != -1
-        || d1.IndexOf("SCV33") != -1)
+        if (deviceModel.IndexOf("SM-N920") != -1
+        || deviceModel.IndexOf("SM-G928") != -1 || deviceModel.IndexOf("SM-G935") != -1
+        || deviceModel.IndexOf("SCV33") != -1)
         {
             var v1 = topMainButtonUIRT.localPosition;
             tMBUIRTposZureY=54f;
@@ -385,14 +385,14 @@ public class MainGameUI : MonoBehaviour
     public void goldTakarabaOnOffCheck()
     {
         int nf = myMane.getBfo25(9);
-        int v1 = enemyFloorMane.getEnemyDropGoldItemNextFloor(nf);
+        int nextFloor = enemyFloorMane.getEnemyDropGoldItemNextFloor(nf);
         int maxFloor = enemyFloorMane.getGoldItemBestSumFloor;
 
         // Show the gold chest only when its next drop floor is within the best reached floor, and
         // is not the floor already held.
-        bool b0 = maxFloor >= v1 && nf != v1;
+        bool goldOn = maxFloor >= nextFloor && nf != nextFloor;
 
-        if (b0)
+        if (goldOn)
         {
             goldTakarabakoOnEnable();
         }
@@ -422,10 +422,9 @@ public class MainGameUI : MonoBehaviour
         if (mainC.gameStartOn == false) return;
 
         int nf = myMane.getBfo25(9);
-        int v1 = enemyFloorMane.getEnemyDropGoldItemNextFloor(nf);
-        int maxFloor = enemyFloorMane.getGoldItemBestSumFloor;
+        int nextFloor = enemyFloorMane.getEnemyDropGoldItemNextFloor(nf);
 
-        windowUIMana.onGoldTakarabakoWindow(v1);
+        windowUIMana.onGoldTakarabakoWindow(nextFloor);
     }
 
 
@@ -477,15 +476,15 @@ public class MainGameUI : MonoBehaviour
     {
         if(mode==1)
         {
-            int r1=(int)mainParaMana.getPto15(14);
+            int lastDay=(int)mainParaMana.getPto15(14);
             // Seconds turned into whole days. The bonus window gets the day count only when it is
-            // more than the stored value r1; otherwise it opens as already claimed.
-            int r2 = (int)(time / (24 * 60 * 60 * 1.0));
-            if(r2>r1)
+            // more than the stored value lastDay; otherwise it opens as already claimed.
+            int day = (int)(time / (24 * 60 * 60 * 1.0));
+            if(day>lastDay)
             {
-                int v4 = mainParaMana.getRoguinBounasKyou();
-                int v5 = mainParaMana.getRoguinBounasAsita();
-                windowUIMana.roguinBounasuKakutokuWindowStart((r2), v4, v5, false, false);
+                int kyouTimes = mainParaMana.getRoguinBounasKyou();
+                int asitaTimes = mainParaMana.getRoguinBounasAsita();
+                windowUIMana.roguinBounasuKakutokuWindowStart((day), kyouTimes, asitaTimes, false, false);
             }
             else
             {
@@ -520,14 +519,14 @@ public class MainGameUI : MonoBehaviour
         shopList.SetActive(false);
 
         // Pressing the same button again closes its list, and that close goes through onListClose.
-        bool b1 = !heroList.activeInHierarchy;
+        bool listOpen = !heroList.activeInHierarchy;
         
-        mainList.SetActive(b1);
-        heroList.SetActive(b1);
+        mainList.SetActive(listOpen);
+        heroList.SetActive(listOpen);
         crystalBack.SetActive(false);
         itemHatenaButtonObj.SetActive(false);
 
-        if (b1 == false)
+        if (listOpen == false)
         {
             onListClose(false);
         }
@@ -549,15 +548,15 @@ public class MainGameUI : MonoBehaviour
         kakeraList.SetActive(false);
         shopList.SetActive(false);
 
-        bool b1 = !soldierList.activeInHierarchy;
+        bool listOpen = !soldierList.activeInHierarchy;
 
-        mainList.SetActive(b1);
-        soldierList.SetActive(b1);
+        mainList.SetActive(listOpen);
+        soldierList.SetActive(listOpen);
         crystalBack.SetActive(false);
         itemHatenaButtonObj.SetActive(false);
 
         
-        if (b1 == false)
+        if (listOpen == false)
         {
             onListClose(false);
         }
@@ -578,14 +577,14 @@ public class MainGameUI : MonoBehaviour
         soldierList.SetActive(false);
         shopList.SetActive(false);
 
-        bool b1 = !kakeraList.activeInHierarchy;
+        bool listOpen = !kakeraList.activeInHierarchy;
 
-        mainList.SetActive(b1);
-        kakeraList.SetActive(b1);
+        mainList.SetActive(listOpen);
+        kakeraList.SetActive(listOpen);
         crystalBack.SetActive(false);
         itemHatenaButtonObj.SetActive(true);
 
-        if (b1 == false)
+        if (listOpen == false)
         {
             onListClose(false);
         }
@@ -605,14 +604,14 @@ public class MainGameUI : MonoBehaviour
         soldierList.SetActive(false);
         kakeraList.SetActive(false);
 
-        bool b1 = !shopList.activeInHierarchy;
+        bool listOpen = !shopList.activeInHierarchy;
 
-        mainList.SetActive(b1);
-        shopList.SetActive(b1);
+        mainList.SetActive(listOpen);
+        shopList.SetActive(listOpen);
         crystalBack.SetActive(true);
         itemHatenaButtonObj.SetActive(false);
 
-        if (b1 == false)
+        if (listOpen == false)
         {
             onListClose(true);
         }
@@ -625,12 +624,12 @@ public class MainGameUI : MonoBehaviour
         soldierList.SetActive(false);
         kakeraList.SetActive(false);
 
-        var b1=shopList.activeInHierarchy;
+        var fromShop=shopList.activeInHierarchy;
 
         shopList.SetActive(false);
         
         mainList.SetActive(false);
-        onListClose(b1);
+        onListClose(fromShop);
         SE.ok();
     }
 
@@ -702,8 +701,8 @@ public class MainGameUI : MonoBehaviour
         // toward the ad and review intervals.
         onClickListClose();
 
-        int i1 = 23 + (int)L.LZ(0f,-2,2, 2, 0, -4, 0);
+        int fontSize = 23 + (int)L.LZ(0f,-2,2, 2, 0, -4, 0);
 
-        windowUIMana.yesWindowStart(L.g("装備アイテム"), L.g_item("setumei"), L.g("閉じる"), 540, i1);
+        windowUIMana.yesWindowStart(L.g("装備アイテム"), L.g_item("setumei"), L.g("閉じる"), 540, fontSize);
     }
 }

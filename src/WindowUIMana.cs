@@ -260,7 +260,7 @@ public class WindowUIMana : MonoBehaviour {
         // incremented and saved immediately.
         int seigen = (int)mainParaMana.save2Mana.getGEI(8);
         seigen++;
-        mainParaMana.save2Mana.setGEI_Save((int)8, seigen);
+        mainParaMana.save2Mana.setGEI_Save(8, seigen);
         adsMana.onInterShowFunc(0.4f);
     }
     /// <summary>
@@ -272,9 +272,9 @@ public class WindowUIMana : MonoBehaviour {
         //動画広告起動後の連続起動に制限をかける
         adsMana.setNotInterTime(60);
 
-        int a = (int)mainParaMana.save2Mana.getGEI(7);
-        a++;
-        mainParaMana.save2Mana.setGEI_Save((int)7, a);
+        int saiseiTimes = (int)mainParaMana.save2Mana.getGEI(7);
+        saiseiTimes++;
+        mainParaMana.save2Mana.setGEI_Save(7, saiseiTimes);
         dougaWindow.SetActive(false);
     }
     //ここから下は動画広告再生直後に開始してはだめ。暗転消してから開始
