@@ -4,8 +4,8 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 2 (summon by tapping), 3 (battle and climb), 4 (scroll the tower), 7's drop part, 8 (gold chest) and
-/// 16 (seal floors), and the rules they rest on.
+/// Summoning by tapping, battle and climb, scrolling the tower, item drops, the gold chest and sealed floors,
+/// and the rules they rest on.
 /// </summary>
 public class BattleTests
 {
@@ -45,7 +45,7 @@ public class BattleTests
     static double Num(string s) => double.Parse(new string(s.TakeWhile(c => char.IsDigit(c) || c == '.').ToArray()), CultureInfo.InvariantCulture);
 
     [Fact]
-    public void Job2_a_tap_on_the_tower_summons_a_hero_on_floor_1()
+    public void A_tap_on_the_tower_summons_a_hero_on_floor_1()
     {
         using (var p = new Play()) {
             p.Run("wait 3", "tap 360 600");
@@ -59,7 +59,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job3_a_hero_beats_the_floors_earns_coins_and_climbs()
+    public void A_hero_beats_the_floors_earns_coins_and_climbs()
     {
         using (var p = new Play()) {
             p.Run("wait 3", "tap 360 600", "wait 5");
@@ -126,7 +126,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job4_drag_flick_and_double_tap_near_the_top_scroll_the_camera()
+    public void Drag_flick_and_double_tap_near_the_top_scroll_the_camera()
     {
         using (var p = new Play()) {
             p.Run("wait 3", "tap 360 600", "wait 60");
@@ -146,7 +146,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job4_on_a_phone_the_pointer_is_a_touch_that_drags_and_double_taps()
+    public void On_a_phone_the_pointer_is_a_touch_that_drags_and_double_taps()
     {
         using (var p = new Play(platform: UnityEngine.RuntimePlatform.Android)) {
             p.Run("wait 3", "tap 360 600", "wait 60");
@@ -174,7 +174,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job7_a_cleared_boss_floor_drops_a_chest_and_its_item_takes_effect()
+    public void A_cleared_boss_floor_drops_a_chest_and_its_item_takes_effect()
     {
         using (var p = new Play()) {
             Strong(p, 1);
@@ -219,7 +219,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job8_the_gold_chest_offers_three_items_and_grants_the_picked_one()
+    public void The_gold_chest_offers_three_items_and_grants_the_picked_one()
     {
         using (var p = new Play()) {
             Strong(p, 1);
@@ -250,7 +250,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void Job16_the_seal_window_keeps_the_top_floors_and_the_hud_counts_the_sealed()
+    public void The_seal_window_keeps_the_top_floors_and_the_hud_counts_the_sealed()
     {
         using (var p = new Play()) {
             p.Run("wait 3", "tap 360 600", "wait 60");

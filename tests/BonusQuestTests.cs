@@ -1,7 +1,7 @@
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>Jobs 11 (idle bonus), 12 (daily bonus), 13 (video-ad chest), 14 (quest) and their rules.</summary>
+/// <summary>The idle bonus, the daily bonus, the video-ad chest, the quest and their rules.</summary>
 public class BonusQuestTests
 {
     /// <summary>Time away: the app is paused, the save's last-save time (pto15 slot 9) moves back, it resumes.</summary>

@@ -1,7 +1,8 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 5, 6, 7 (item list), 18, 21 and the rules under them: costs, summon limit, Tani, ES2Load.</summary>
+/// <summary>Hero and soldier levels, the item list, save and load, the tutorial and the rules under them: costs,
+/// summon limit, Tani, ES2Load.</summary>
 public class LevelListTests
 {
     const string H = "heroList/mask/contentView/row(Clone)#0/", S0 = "soldierList/mask/contentView/row(Clone)#0/";

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 17 (options), 19 (the game's server), 20 (ads), 22 (screenshot) and the rules they rest on.</summary>
+/// <summary>The options, the game's server, the ads, the screenshot and the rules they rest on.</summary>
 public class OptionsServerTests
 {
     /// <summary>
@@ -55,8 +55,6 @@ public class OptionsServerTests
     }
 
     static int Count(string s, string part) => s.Split(part).Length - 1;
-
-    // ---- Jobs ----
 
     [Fact]
     public void Options_show_the_ID_info_credit_and_send_a_bug_report()
@@ -129,8 +127,6 @@ public class OptionsServerTests
             Assert.Contains("windowOption/my_id", p.Run("show"));
         }
     }
-
-    // ---- Rules ----
 
     [Fact]
     public void Late_server_still_gets_its_settings_and_the_MID_through_the_retries()

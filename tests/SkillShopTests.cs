@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>Jobs 9 (shop), 10 (use skills) and 15 (new world reset), and the rules they rest on.</summary>
+/// <summary>The shop, the skills and the new world reset, and the rules they rest on.</summary>
 public class SkillShopTests
 {
     const string Hero = "heroList/mask/contentView/row(Clone)#", Shop = "shopList/mask/contentView/row(Clone)#";
@@ -20,7 +20,7 @@ public class SkillShopTests
     static string Line(string show, string path) => show.Split('\n').FirstOrDefault(l => l.Contains(path + ": ")) ?? "";
 
     [Fact]
-    public void Job9_shop_lists_its_rows_and_sells_the_ultimate_coin_for_crystals()
+    public void Shop_lists_its_rows_and_sells_the_ultimate_coin_for_crystals()
     {
         using (var p = new Play()) {
             ToShop(p);
@@ -39,7 +39,7 @@ public class SkillShopTests
     }
 
     [Fact]
-    public void Job10_hero_rush_summons_more_heroes_while_held_then_recovers()
+    public void Hero_rush_summons_more_heroes_while_held_then_recovers()
     {
         using (var p = new Play()) {
             string s = p.Run("wait 5") + HeroList(p) + p.Run("press " + Hero + "3/buttonLVUP", "show");
@@ -57,7 +57,7 @@ public class SkillShopTests
     }
 
     [Fact]
-    public void Job15_new_world_goes_back_to_floor_1_with_item36_coins_and_the_fog()
+    public void New_world_goes_back_to_floor_1_with_item36_coins_and_the_fog()
     {
         using (var p = new Play()) {
             ToShop(p);
